@@ -1,0 +1,47 @@
+/*
+ * Condition that pairs two GameVariables, each kept both by name and by reference, with a
+ * ComparisionMethod and an integer _targetValue. The attribute table lists firstVariable,
+ * secondVariable and comparisionMethod. One constructor takes no arguments, and the other takes
+ * the two names and the method directly.
+ */
+using System.Collections.Generic;
+using System.Xml.Linq;
+using iQualevia.Extensions;
+
+namespace iQualevia.Behaviours.Conditions
+{
+    class VariablesComparisionCondition : Condition
+    {
+        GameVariable _targetVariable;
+        GameVariable _secondTargetVariable;
+        int _targetValue;
+        ComparisionMethod _comparisionMethod;
+        string _targetVariableName;
+        string _secondTargetVariableName;
+
+		static Dictionary<string, int> attributesAndElements = new Dictionary<string, int>
+        {
+			{"firstVariable", 1}, {"secondVariable", 1}, {"comparisionMethod", 1},
+        };
+
+        public VariablesComparisionCondition()
+        {
+        }
+
+        public VariablesComparisionCondition(string firstVariableName, string secondVariableName,
+            ComparisionMethod comparisionMethod)
+        {
+            
+        }
+
+        public override void Initialize(IGameContext context)
+        {
+            
+        }
+
+        public override void Load(XElement xmlElement, bool readRealtimeData)
+        {
+           
+        }
+    }
+}
