@@ -27,7 +27,7 @@ namespace BlocksGameExtensions
         /// Fields are read in the order they were written: type, position, rotation, color.
         /// Changing this order misreads every later value in the stream.
         /// </summary>
-        protected internal override gxBlockDescription Read(ContentReader input, gxBlockDescription existingInstance)
+        protected override gxBlockDescription Read(ContentReader input, gxBlockDescription existingInstance)
         {
             // A non-null existing instance is filled in place instead of replaced.
             if (existingInstance == null)

@@ -35,7 +35,7 @@ namespace BlocksGameExtensions
         {
         }
 
-        protected internal override gxLevelDescription Read(ContentReader input, gxLevelDescription existingInstance)
+        protected override gxLevelDescription Read(ContentReader input, gxLevelDescription existingInstance)
         {
             if (existingInstance == null)
             {

@@ -59,7 +59,7 @@ namespace MonsterGameContentData
         /// The read order must match the written data: HUD sprite position, then the speed, gas and
         /// nitro needle positions.
         /// </summary>
-        protected internal override gxHudDescription Read(ContentReader input, gxHudDescription existingInstance)
+        protected override gxHudDescription Read(ContentReader input, gxHudDescription existingInstance)
         {
             // A non-null existing instance is filled in place.
             if (existingInstance == null)

@@ -27,7 +27,7 @@ namespace MonsterGameContentData
         /// Reads the asset name, position and rotation in that order. The order must match the
         /// written content, or the later fields come out wrong.
         /// </summary>
-        protected internal override gxSpriteDescription Read(ContentReader input, gxSpriteDescription existingInstance)
+        protected override gxSpriteDescription Read(ContentReader input, gxSpriteDescription existingInstance)
         {
             if (existingInstance == null)
             {

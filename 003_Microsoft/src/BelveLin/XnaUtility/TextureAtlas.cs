@@ -11,7 +11,7 @@ namespace BelveLin.XnaUtility
         {
         }
 
-        protected internal override TextureAtlas Read(ContentReader input, TextureAtlas existingInstance)
+        protected override TextureAtlas Read(ContentReader input, TextureAtlas existingInstance)
         {
             // existingInstance is ignored, and a new atlas is always built from the region map.
             Dictionary<string, TextureRegion> regions = input.ReadObject<Dictionary<string, TextureRegion>>();

@@ -1,5 +1,3 @@
-using Microsoft.Xna.Framework.Storage;
-
 namespace Microsoft.Xna.Framework
 {
     class SongReader

@@ -1,7 +1,3 @@
-using OpenTK;
-using OpenTK.Audio;
-using OpenTK.Audio.OpenAL;
-
 namespace Microsoft.Xna.Framework.Audio
 {
 	/// <summary>
