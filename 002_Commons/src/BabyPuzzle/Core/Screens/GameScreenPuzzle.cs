@@ -5,7 +5,6 @@ using Commons.Entities;
 using Commons.Entities.Sprites;
 using Commons;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Commons.Screens;
@@ -339,6 +338,12 @@ namespace BabyPuzzle.Core.Screens
             back.AutoHighlight = true;
             back.Visible = true;
             backPanel.AddSprite(back);
+
+            Button speaker = AddButton(@"Images\speaker", false, "");
+            speaker.Position = new Vector2(back.X + back.FrameWidth * back.Scale + 10, 5f);
+            speaker.Scale = .6f;
+            speaker.OnClick += speaker_OnClick;
+            backPanel.AddSprite(speaker);
 
             nextLevel = AddButton(@"Images\back", false, "");
             nextLevel.AutoHighlight = true;
