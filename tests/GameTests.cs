@@ -1,9 +1,13 @@
 using System.Reflection;
 using Commons;
+using Commons.Components;
+using Commons.Entities;
 using Commons.Entities.Memo;
 using Commons.Entities.Sprites;
 using Commons.Core.Memo;
 using MemoGames;
+using BabyPuzzle;
+using BabyPuzzle.Core.Screens;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -21,6 +25,11 @@ namespace Tests
                 if (f != null) return (T)f.GetValue(o);
             }
             throw new MissingFieldException(name);
+        }
+
+        public static void Call(object o, string name)
+        {
+            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
         }
 
         public static void Frames(Microsoft.Xna.Framework.Game game, int n = 2)
@@ -122,6 +131,79 @@ namespace Tests
             Assert.Equal(2, Score);
             Assert.Equal(3, Games.Field<int?>(game.GameMemoScreen, "bestScore"));
             Assert.False(badge.Visible);
+        }
+    }
+
+    public class PuzzleTests : IDisposable
+    {
+        /// <summary>Records the escape instead of leaving the test host.</summary>
+        class EscapeRecordingGame : PuzzleGame
+        {
+            public int Escapes;
+            public override void OnGameLevelEscaped() { Escapes++; }
+        }
+
+        private readonly EscapeRecordingGame game = new EscapeRecordingGame();
+        private GameScreenPuzzle Screen { get { return game.PuzzleScreen; } }
+
+        public PuzzleTests()
+        {
+            Games.Frames(game);
+            Thread.Sleep(250);
+        }
+
+        public void Dispose() { game.Dispose(); }
+
+        private List<Puzzle> Pieces { get { return Games.Field<SpriteGroup<Puzzle>>(Screen, "puzzles").OfType<Puzzle>().ToList(); } }
+
+        /// <summary>Drops the piece with its top left on the given cell, as the mouse release does.</summary>
+        private void Drop(Puzzle piece, int col, int row)
+        {
+            Games.Field<SpriteDragDropManager>(Screen, "spriteDragDropManager").LastDragged = piece;
+            piece.Position = Games.Field<LevelGrid>(Screen, "grid").GetSpritePosition(col, row);
+            Games.Frames(game, 1);
+        }
+
+        [Fact]
+        public void PieceSnapsOnItsOwnCellOnlyAndLevelEndsWhenAllAreThere()
+        {
+            var pieces = Pieces;
+            var wrong = pieces[1];
+            Drop(wrong, pieces[0].Col, pieces[0].Row);
+            Assert.False(wrong.SnappedToMatchingCell);
+            Assert.True(wrong.CanBeDragged);
+
+            foreach (var piece in pieces.OrderBy(p => p == pieces[0] ? 1 : 0))
+            {
+                Drop(piece, piece.Col, piece.Row);
+                Assert.True(piece.SnappedToMatchingCell);
+                Assert.False(piece.CanBeDragged);
+            }
+            Assert.False(Games.Field<Sprite>(Screen, "bravo").Visible);
+            Games.Frames(game, 1);
+            Thread.Sleep(150);
+            Games.Frames(game, 1);
+
+            Assert.True(Games.Field<Sprite>(Screen, "bravo").Visible);
+            Assert.NotEmpty(Games.Field<ISpriteGroup<Sprite>>(Screen, "balloons"));
+        }
+
+        [Fact]
+        public void NextGoesToTheFollowingPuzzleThenTheNextWorldAndLastWorldLeaves()
+        {
+            Screen.LevelPath = @"Images\Puzzles\0-1";
+            Games.Call(Screen, "LoadPuzzleLevel");
+            Games.Call(Screen, "OnNextLevel");
+            Assert.Equal(@"Images\Puzzles\0-2", Screen.LevelPath);
+            Games.Call(Screen, "OnNextLevel");
+            Assert.Equal(@"Images\Puzzles\1-0", Screen.LevelPath);
+            Assert.Equal(0, game.Escapes);
+
+            Screen.LevelPath = @"Images\Puzzles\1-2";
+            Games.Call(Screen, "LoadPuzzleLevel");
+            Games.Call(Screen, "OnNextLevel");
+            Assert.Equal(1, game.Escapes);
+            Assert.Equal(@"Images\Puzzles\1-2", Screen.LevelPath);
         }
     }
 }
