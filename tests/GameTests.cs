@@ -8,6 +8,8 @@ using Commons.Core.Memo;
 using MemoGames;
 using BabyPuzzle;
 using BabyPuzzle.Core.Screens;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -204,6 +206,86 @@ namespace Tests
             Games.Call(Screen, "OnNextLevel");
             Assert.Equal(1, game.Escapes);
             Assert.Equal(@"Images\Puzzles\1-2", Screen.LevelPath);
+        }
+    }
+
+    /// <summary>The sprite rules the screens rest on, on a running game for its content.</summary>
+    public class SpriteRulesTests : IDisposable
+    {
+        private readonly Game1 game = new Game1();
+
+        public SpriteRulesTests() { Games.Frames(game); }
+
+        public void Dispose() { game.Dispose(); }
+
+        /// <summary>Presses the left button at a game point, then releases it, as two updates.</summary>
+        private static void Tap(Button button, float x, float y)
+        {
+            var scale = GameBase.Instance;
+            int wx = (int)Math.Ceiling(x * scale.ScaleX), wy = (int)Math.Ceiling(y * scale.ScaleY);
+            InputHandler.Update(new MouseState(wx, wy, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
+            button.Update(new GameTime());
+            InputHandler.Update(new MouseState(wx, wy, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
+            button.Update(new GameTime());
+        }
+
+        [Fact]
+        public void ButtonClicksOnReleaseInsideItsScaledBoundaryAndHiddenOnlyWhenItWorksNotVisible()
+        {
+            var button = new Button(@"Images\next") { Scale = .5f };
+            button.Init(new Vector2(100, 100));
+            int clicks = 0;
+            button.OnClick += (s, e) => clicks++;
+            float right = 100 + button.FrameWidth * .5f;
+
+            Tap(button, right - 2, 102);
+            Assert.Equal(1, clicks);
+            Tap(button, right + 2, 102);
+            Assert.Equal(1, clicks);
+
+            button.Visible = false;
+            Tap(button, 102, 102);
+            Assert.Equal(1, clicks);
+            button.WorkOnNotVisible = true;
+            Tap(button, 102, 102);
+            Assert.Equal(2, clicks);
+        }
+
+        [Fact]
+        public void AttachedSpriteStartsCentredAndFollowsItsParentUntilReleased()
+        {
+            var parent = new Sprite(@"Images\Frame300_200");
+            parent.Init(new Vector2(10, 20));
+            var child = new Sprite(@"Images\star");
+            child.AttachTo(parent);
+            var offset = new Vector2(parent.FrameWidth - child.FrameWidth, parent.FrameHeight - child.FrameHeight) / 2;
+            Assert.Equal(parent.Position + offset, child.Position);
+
+            parent.SetPosition(200, 300);
+            child.Update(new GameTime());
+            Assert.Equal(new Vector2(200, 300) + offset, child.Position);
+
+            child.FollowParent = false;
+            parent.SetPosition(0, 0);
+            child.Update(new GameTime());
+            Assert.Equal(new Vector2(200, 300) + offset, child.Position);
+        }
+
+        [Fact]
+        public void PanelLaysItsSpritesInARowPaddedAndCentresOnTheScreen()
+        {
+            var panel = new SpritesPanel { ItemsPadding = 10 };
+            var first = new Sprite(@"Images\star") { Scale = 2 };
+            var second = new Sprite(@"Images\star");
+            panel.AddItem(first);
+            panel.AddItem(second);
+            panel.SetCenterPosition();
+            panel.Refresh();
+
+            float width = first.FrameWidth * 3 + 10;
+            Assert.Equal(width, panel.Width);
+            Assert.Equal(new Vector2((GameBase.Instance.GetScaledWidth() - width) / 2, (GameBase.Instance.GetScaledHeight() - first.FrameHeight * 2) / 2), first.Position);
+            Assert.Equal(first.Position + new Vector2(first.FrameWidth * 2 + 10, 0), second.Position);
         }
     }
 }
