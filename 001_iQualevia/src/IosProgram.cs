@@ -30,6 +30,8 @@ namespace iQualevia
 
         static void Main(string[] args)
         {
+            _game = new QualeviaGame(args);
+            UIApplication.Main(args, null, "AppDelegate");
         }
     }
 }

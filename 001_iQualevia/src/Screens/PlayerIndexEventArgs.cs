@@ -15,7 +15,7 @@ namespace iQualevia.Screens
 
 		public PlayerIndexEventArgs(PlayerIndex playerIndex)
 		{
-			
+			this.playerIndex = playerIndex;
 		}
 
 		public PlayerIndex PlayerIndex

@@ -62,6 +62,12 @@ namespace iQualevia.States
 
         protected GameScreen(ScreenManager manager)
         {
+            _screenManager = manager;
+            _screenContent = new ContentManager(manager.Game.Services, manager.Game.Content.RootDirectory);
+            _screenState = ScreenState.TransitionOn;
+            _transitionPosition = 1;
+            Width = manager.Platform.Width;
+            Height = manager.Platform.Height;
         }
 		
         /// <summary>
@@ -82,6 +88,7 @@ namespace iQualevia.States
 
         public void SetScreenTransformationMatrix()
         {
+            _screenMatrix = Platform.ScreenMatrix;
         }
 
         public TimeSpan TransitionOnTime
@@ -170,6 +177,8 @@ namespace iQualevia.States
 
         public virtual void Initialize()
         {
+            SetScreenTransformationMatrix();
+            _isInitialized = true;
         }
         
         public virtual void LoadContent()
@@ -179,7 +188,7 @@ namespace iQualevia.States
 
         public virtual void UnloadContent()
         {
-              
+            _screenContent.Unload();
         }
 
         internal virtual void PostInitialize()
@@ -189,10 +198,51 @@ namespace iQualevia.States
 
         public virtual void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
+            _otherScreenHasFocus = otherScreenHasFocus;
+            _isClickOrTapHandled = false;
+            _isPointedHandled = false;
+            _isDragHandled = false;
+            if (_isExiting)
+            {
+                // Going off for good: the manager drops the screen once the transition is done.
+                _screenState = ScreenState.TransitionOff;
+                if (!UpdateTransition(gameTime, _transitionOffTime, 1))
+                    _screenManager.RemoveScreen(this);
+            }
+            else if (coveredByOtherScreen)
+            {
+                _screenState = UpdateTransition(gameTime, _transitionOffTime, 1) ? ScreenState.TransitionOff : ScreenState.Hidden;
+            }
+            else
+            {
+                _screenState = UpdateTransition(gameTime, _transitionOnTime, -1) ? ScreenState.TransitionOn : ScreenState.Active;
+                // A ready screen with a timeout leaves once it has been shown that long.
+                if (_screenReady && ScreenTimeout > 0 && _screenState == ScreenState.Active)
+                {
+                    _currentTimeout += gameTime.ElapsedGameTime.TotalMilliseconds;
+                    if (_currentTimeout >= ScreenTimeout)
+                        ExitScreen();
+                }
+            }
+        }
+
+        /// <summary>Moves the transition position towards 1 (off) or 0 (on); false once it is there.</summary>
+        private bool UpdateTransition(GameTime gameTime, TimeSpan time, int direction)
+        {
+            float transitionDelta = time == TimeSpan.Zero ? 1 : (float)(gameTime.ElapsedGameTime.TotalMilliseconds / time.TotalMilliseconds);
+            _transitionPosition += transitionDelta * direction;
+            if ((direction < 0 && _transitionPosition <= 0) || (direction > 0 && _transitionPosition >= 1))
+            {
+                _transitionPosition = MathHelper.Clamp(_transitionPosition, 0, 1);
+                return false;
+            }
+            return true;
         }
         
         public void SetReady()
-        {         
+        {
+            _screenReady = true;
+            _currentTimeout = 0;
         }
 
 
@@ -202,7 +252,10 @@ namespace iQualevia.States
 
         public void ExitScreen()
         {
-           
+            if (_transitionOffTime == TimeSpan.Zero)
+                _screenManager.RemoveScreen(this);
+            else
+                _isExiting = true;
         }
 
         public Platform Platform
@@ -227,28 +280,32 @@ namespace iQualevia.States
         public bool IsDragHandled
         {
             set
-            {              
+            {
+                _isDragHandled = value;
             }
         }
 
         public bool IsClickOrTapHandled
         {
             set
-            {     
+            {
+                _isClickOrTapHandled = value;
             }
         }
 
         public bool IsPointedHandled
         {
             set
-            {     
+            {
+                _isPointedHandled = value;
             }
         }
 
         public bool IsDragActive
         {
             set
-            {               
+            {
+                _isDragActive = value;
             }
         }
 
@@ -289,6 +346,7 @@ namespace iQualevia.States
         #region IDisposable
         public void Dispose()
         {
+            _screenContent.Dispose();
         }
         #endregion
     }

@@ -25,7 +25,10 @@ namespace iQualevia.States
         
         public void Update()
         {
-           
+            _previousMouseState = _mouseState;
+            _mouseState = Mouse.GetState();
+            _previousTouchState = _touchState;
+            _touchState = TouchPanel.GetState();
         }
     }
 }

@@ -10,6 +10,7 @@ using System.Xml.Linq;
 using iQualevia.Entities;
 using iQualevia.Entities.Components;
 using iQualevia.States;
+using iQualevia.Maths;
 using iQualevia.Extensions;
 using Microsoft.Xna.Framework;
 

@@ -13,6 +13,7 @@ using System.Xml.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using iQualevia.Behaviours;
+using iQualevia.Maths;
 
 namespace iQualevia.Entities.Components
 {

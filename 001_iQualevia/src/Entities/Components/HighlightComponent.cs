@@ -14,6 +14,7 @@ using System.Xml.Linq;
 using iQualevia.States;
 using iQualevia.Managers;
 using iQualevia.Behaviours;
+using iQualevia.Maths;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Input;
 

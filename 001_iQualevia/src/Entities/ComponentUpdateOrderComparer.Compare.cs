@@ -1,0 +1,10 @@
+namespace iQualevia.Entities
+{
+    partial class ComponentUpdateOrderComparer
+    {
+        public int Compare(EntityComponent x, EntityComponent y)
+        {
+            return x.UpdateOrder.CompareTo(y.UpdateOrder);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace iQualevia.Entities
+{
+    partial class EntityUpdateOrderComparer
+    {
+        public int Compare(Entity x, Entity y)
+        {
+            return x.UpdateOrder.CompareTo(y.UpdateOrder);
+        }
+    }
+}

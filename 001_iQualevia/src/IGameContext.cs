@@ -1,0 +1,19 @@
+/*
+ * What entities, components and behaviours are given when they are initialized: the screen they
+ * live on, its manager and content, and the screen's entities by name.
+ */
+using Microsoft.Xna.Framework.Content;
+using iQualevia.Entities;
+using iQualevia.Managers;
+using iQualevia.States;
+
+namespace iQualevia
+{
+    public interface IGameContext
+    {
+        ScreenManager ScreenManager { get; }
+        GameScreen Screen { get; }
+        ContentManager Content { get; }
+        Entity GetEntity(string name);
+    }
+}

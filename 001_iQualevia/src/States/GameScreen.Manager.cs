@@ -1,0 +1,23 @@
+/*
+ * The other part of GameScreen: its transition times, its manager and the matrix that scales the
+ * platform's layout to the window.
+ */
+using System;
+using Microsoft.Xna.Framework;
+using iQualevia.Managers;
+
+namespace iQualevia.States
+{
+    public abstract partial class GameScreen
+    {
+        private TimeSpan _transitionOnTime = TimeSpan.Zero;
+        private TimeSpan _transitionOffTime = TimeSpan.Zero;
+        private ScreenManager _screenManager;
+        private Matrix _screenMatrix = Matrix.Identity;
+
+        protected Matrix ScreenMatrix
+        {
+            get { return _screenMatrix; }
+        }
+    }
+}

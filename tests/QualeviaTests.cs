@@ -1,0 +1,98 @@
+using System.IO;
+using System.Xml.Linq;
+using iQualevia;
+using iQualevia.Entities;
+using iQualevia.Entities.Components;
+using iQualevia.Managers;
+using iQualevia.Screens;
+using iQualevia.States;
+using Xunit;
+
+namespace Tests
+{
+    public class QualeviaCoreTests : IDisposable
+    {
+        private readonly QualeviaGame game = new QualeviaGame(new string[0]);
+        private ScreenManager Manager { get { return Games.Field<ScreenManager>(game, "_screenManager"); } }
+
+        public QualeviaCoreTests() { Games.Frames(game, 1); }
+
+        public void Dispose() { game.Dispose(); }
+
+        /// <summary>Runs frames until only an entity screen of that name is left, or fails after 10 s.</summary>
+        private EntityScreen WaitForOnly(string screenName)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (watch.Elapsed.TotalSeconds < 10)
+            {
+                Games.Frames(game, 1);
+                // The run loop that RunOneFrame leaves out does the GL work the loading thread queues.
+                typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading")
+                    .GetMethod("Run", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(null, null);
+                var screens = Manager.GetScreens();
+                if (screens.Count == 1 && screens[0] is EntityScreen screen && screen.ScreenName == screenName)
+                    return screen;
+            }
+            throw new TimeoutException(string.Join(", ", Manager.GetScreens().Select(s => s.GetType().Name)));
+        }
+
+        [Fact]
+        public void StartShowsTheFirstScreenThroughLoadingWithItsEntitiesFromXml()
+        {
+            Assert.IsType<LoadingScreen>(Manager.GetScreens().Single());
+
+            var start = WaitForOnly(QualeviaGame.FirstScreenName);
+
+            Assert.Equal(new[] { "background", "logo" }, start.Entities.Select(e => e.Name));
+            var logo = (DrawableEntity)start.GetEntity("logo");
+            Assert.Equal(1, logo.DrawOrder);
+            Assert.Equal(@"Images\logo", logo.GetComponent<SpriteComponent>().CurrentTextureName);
+            var transformation = logo.GetComponent<TransformationComponent>();
+            Assert.Equal(new Microsoft.Xna.Framework.Rectangle(352, 304, 320, 160), transformation.Bounds);
+        }
+
+        [Fact]
+        public void ComponentsRunInUpdateOrderAndEqualOrdersKeepTheFilesOrder()
+        {
+            var entity = new Entity();
+            entity.Load(XElement.Parse(@"<Entity name='e'>
+                <SpriteComponent updateOrder='2' /><CursorComponent updateOrder='1' />
+                <TransformationComponent x='0' y='0' updateOrder='1' /></Entity>"), false);
+
+            Assert.Equal(new[] { typeof(CursorComponent), typeof(TransformationComponent), typeof(SpriteComponent) },
+                entity.Components.Select(c => c.GetType()));
+        }
+
+        [Fact]
+        public void SecondScreenLoadsThroughLoadingScreenAndReplacesTheFirst()
+        {
+            var start = WaitForOnly(QualeviaGame.FirstScreenName);
+
+            LoadingScreen.Load(Manager, false, null, new EntityScreen(Manager, "Second"));
+            Games.Frames(game, 1);
+            Assert.True(start.IsExiting);
+            Assert.Equal(ScreenState.TransitionOff, start.ScreenState);
+            Assert.IsType<LoadingScreen>(Manager.GetScreens().Last());
+
+            var second = WaitForOnly("Second");
+            Assert.DoesNotContain(start, Manager.GetScreens());
+            Assert.Equal(@"Images\second", second.GetEntity("background").GetComponent<SpriteComponent>().CurrentTextureName);
+        }
+
+        [Fact]
+        public void MissingRequiredAttributeIsReportedWithItsElement()
+        {
+            string screens = Path.Combine(AppContext.BaseDirectory, "Content", "Screens");
+            File.WriteAllText(Path.Combine(screens, "NoY.xml"),
+                "<Screen><DrawableEntity name='a'><TransformationComponent x='1' /></DrawableEntity></Screen>");
+            File.WriteAllText(Path.Combine(screens, "NoName.xml"), "<Screen><Entity /></Screen>");
+
+            var noY = Assert.Throws<InvalidDataException>(() => Manager.AddScreen(new EntityScreen(Manager, "NoY"), null));
+            Assert.Contains("<TransformationComponent>", noY.Message);
+            Assert.Contains("'y'", noY.Message);
+            var noName = Assert.Throws<InvalidDataException>(() => Manager.AddScreen(new EntityScreen(Manager, "NoName"), null));
+            Assert.Contains("<Entity>", noName.Message);
+            Assert.Contains("'name'", noName.Message);
+        }
+    }
+}
