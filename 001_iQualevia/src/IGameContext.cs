@@ -1,8 +1,9 @@
 /*
  * What entities, components and behaviours are given when they are initialized: the screen they
- * live on, its manager and content, and the screen's entities by name.
+ * live on, its manager and content, the screen's entities by name and the game's variables by name.
  */
 using Microsoft.Xna.Framework.Content;
+using iQualevia.Behaviours;
 using iQualevia.Entities;
 using iQualevia.Managers;
 using iQualevia.States;
@@ -15,5 +16,6 @@ namespace iQualevia
         GameScreen Screen { get; }
         ContentManager Content { get; }
         Entity GetEntity(string name);
+        GameVariable GetGameVariable(string name);
     }
 }

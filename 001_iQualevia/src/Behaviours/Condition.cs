@@ -19,13 +19,30 @@ namespace iQualevia.Behaviours
         public virtual void Reset()
         {
         }
+
+        /// <summary>Whether the condition holds now.</summary>
+        public abstract bool Check();
+
+        /// <summary>Compares a value with a target by the method.</summary>
+        public static bool Compare(int value, int target, ComparisionMethod method)
+        {
+            switch (method)
+            {
+                case ComparisionMethod.Equal: return value == target;
+                case ComparisionMethod.NotEqual: return value != target;
+                case ComparisionMethod.Less: return value < target;
+                case ComparisionMethod.LessOrEqual: return value <= target;
+                case ComparisionMethod.Greater: return value > target;
+                default: return value >= target;
+            }
+        }
     }
 
-    /// <summary>Tells whether the condition holds now.</summary>
-    public delegate bool CheckCondition(Condition condition);
+    /// <summary>Tells whether the condition with that number, as a logic expression names it, holds now.</summary>
+    public delegate bool CheckCondition(int conditionIndex);
 
-    /// <summary>Gives the condition that a logic expression names.</summary>
-    public delegate Condition ReceiveCondition(string conditionName);
+    /// <summary>Tells whether there is a condition with that number, while an expression is read.</summary>
+    public delegate bool ReceiveCondition(int conditionIndex);
 
     public enum ComparisionMethod
     {
@@ -43,11 +60,17 @@ namespace iQualevia.Behaviours
         Outside,
     }
 
+    /// <summary>
+    /// How the first variable changes by the second: takes it, adds or subtracts it, takes the
+    /// value at its index in the values, or takes a random one of the values, never the last pick.
+    /// </summary>
     public enum ModifyMode
     {
         Set,
         Add,
         Subtract,
+        ValueAt,
+        Random,
     }
 
     public enum ActionMode

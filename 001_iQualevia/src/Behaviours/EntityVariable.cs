@@ -15,7 +15,13 @@ namespace iQualevia.Behaviours
 
         public EntityVariable(string name, Entity value)
         {
-            
+            _name = name;
+            _value = value;
+        }
+
+        public Entity Value
+        {
+            get { return _value; }
         }
 
         public string Name
@@ -25,7 +31,7 @@ namespace iQualevia.Behaviours
 
         public void SetValue(Entity val)
         {
-            
+            _value = val;
         }
     }
 }

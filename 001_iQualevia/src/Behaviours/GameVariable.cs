@@ -15,7 +15,13 @@ namespace iQualevia.Behaviours
 
         public GameVariable(string name, int value)
         {
-           
+            _name = name;
+            _value = value;
+        }
+
+        public int Value
+        {
+            get { return _value; }
         }
 
         public string Name
@@ -25,7 +31,7 @@ namespace iQualevia.Behaviours
 
         public void SetValue(int val)
         {
-            
+            _value = val;
         }
     }
 }

@@ -1,6 +1,7 @@
 /*
  * An entity that is drawn, read from a <DrawableEntity> element: while visible, its drawable
- * components draw in DrawOrder, and the screen draws its entities by their DrawOrder.
+ * components draw in DrawOrder, then its drawable children, and the screen draws its entities by
+ * their DrawOrder.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +29,8 @@ namespace iQualevia.Entities
                 return;
             foreach (DrawableEntityComponent component in Components.OfType<DrawableEntityComponent>().OrderBy(c => c.DrawOrder))
                 component.Draw(gameTime);
+            foreach (DrawableEntity child in Children.OfType<DrawableEntity>().OrderBy(c => c.DrawOrder))
+                child.Draw(gameTime);
         }
     }
 }

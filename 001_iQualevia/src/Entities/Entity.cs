@@ -1,6 +1,7 @@
 /*
  * A thing on a screen, read from an <Entity> element: its components are its child elements, named
- * by their class, and run in UpdateOrder (equal orders keep the file's order).
+ * by their class, and run in UpdateOrder (equal orders keep the file's order); entity elements
+ * inside it are its children, updated after it.
  */
 using System;
 using System.Collections.Generic;
@@ -19,6 +20,7 @@ namespace iQualevia.Entities
         };
 
         private readonly List<EntityComponent> _components = new List<EntityComponent>();
+        private readonly List<Entity> _children = new List<Entity>();
 
         public string Name { get; set; }
         public int UpdateOrder { get; set; }
@@ -27,6 +29,26 @@ namespace iQualevia.Entities
         public IList<EntityComponent> Components
         {
             get { return _components.AsReadOnly(); }
+        }
+
+        /// <summary>The entities written inside this one's element.</summary>
+        public IList<Entity> Children
+        {
+            get { return _children.AsReadOnly(); }
+        }
+
+        /// <summary>This entity or one of its children, by name.</summary>
+        public Entity Find(string name)
+        {
+            if (Name == name)
+                return this;
+            foreach (Entity child in _children)
+            {
+                Entity found = child.Find(name);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
 
         public T GetComponent<T>() where T : EntityComponent
@@ -56,6 +78,13 @@ namespace iQualevia.Entities
             Enabled = xmlElement.GetBool("enabled", true);
             foreach (XElement componentElement in xmlElement.Elements())
             {
+                if (componentElement.Name.LocalName == "Entity" || componentElement.Name.LocalName == "DrawableEntity")
+                {
+                    Entity child = componentElement.Name.LocalName == "Entity" ? new Entity() : new DrawableEntity();
+                    child.Load(componentElement, readRealtimeData);
+                    _children.Add(child);
+                    continue;
+                }
                 string typeName = typeof(EntityComponent).Namespace + ".Components." + componentElement.Name.LocalName;
                 Type type = typeof(EntityComponent).Assembly.GetType(typeName);
                 if (type == null || !typeof(EntityComponent).IsAssignableFrom(type))
@@ -73,12 +102,16 @@ namespace iQualevia.Entities
         {
             foreach (EntityComponent component in _components)
                 component.Initialize(context);
+            foreach (Entity child in _children)
+                child.Initialize(context);
         }
 
         public virtual void LoadContent()
         {
             foreach (EntityComponent component in _components)
                 component.LoadContent();
+            foreach (Entity child in _children)
+                child.LoadContent();
         }
 
         public virtual void Update(GameTime gameTime)
@@ -87,6 +120,8 @@ namespace iQualevia.Entities
                 return;
             foreach (EntityComponent component in _components)
                 component.Update(gameTime);
+            foreach (Entity child in _children)
+                child.Update(gameTime);
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using iQualevia.Behaviours;
 using iQualevia.States;
 
 namespace iQualevia.Managers
@@ -17,6 +18,7 @@ namespace iQualevia.Managers
 
         private readonly List<GameScreen> _screens = new List<GameScreen>();
         private readonly InputState _inputState = new InputState();
+        private readonly Dictionary<string, GameVariable> _gameVariables = new Dictionary<string, GameVariable>();
 
         public ScreenManager(Game game)
             : base(game)
@@ -34,6 +36,29 @@ namespace iQualevia.Managers
         public IList<GameScreen> GetScreens()
         {
             return _screens.ToArray();
+        }
+
+        /// <summary>A variable of the whole game, made on its first declaration; later ones keep its value.</summary>
+        public GameVariable DeclareGameVariable(string name, int value)
+        {
+            lock (_gameVariables)
+            {
+                GameVariable variable;
+                if (!_gameVariables.TryGetValue(name, out variable))
+                    _gameVariables.Add(name, variable = new GameVariable(name, value));
+                return variable;
+            }
+        }
+
+        public GameVariable GetGameVariable(string name)
+        {
+            lock (_gameVariables)
+            {
+                GameVariable variable;
+                if (!_gameVariables.TryGetValue(name, out variable))
+                    throw new System.IO.InvalidDataException(string.Format("No game variable '{0}' is declared", name));
+                return variable;
+            }
         }
 
         protected override void LoadContent()

@@ -10,6 +10,7 @@ using System.Xml.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
+using iQualevia.Behaviours;
 using iQualevia.Entities;
 using iQualevia.Extensions;
 using iQualevia.Managers;
@@ -22,6 +23,11 @@ namespace iQualevia.Screens
         static Dictionary<string, int> attributesAndElements = new Dictionary<string, int>
         {
             {"transitionOnTime", 0}, {"transitionOffTime", 0}, {"timeout", 0}, {"isOverlay", 0}
+        };
+
+        static Dictionary<string, int> variableAttributesAndElements = new Dictionary<string, int>
+        {
+            {"name", 1}, {"value", 0}
         };
 
         private readonly List<Entity> _entities = new List<Entity>();
@@ -47,9 +53,21 @@ namespace iQualevia.Screens
             get { return ScreenContent; }
         }
 
+        /// <summary>The entity of that name on the screen, children included, or null.</summary>
         public Entity GetEntity(string name)
         {
-            return _entities.FirstOrDefault(e => e.Name == name);
+            foreach (Entity entity in _entities)
+            {
+                Entity found = entity.Find(name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        public GameVariable GetGameVariable(string name)
+        {
+            return ScreenManager.GetGameVariable(name);
         }
 
         public override void LoadContent()
@@ -62,7 +80,12 @@ namespace iQualevia.Screens
             TransitionOffTime = System.TimeSpan.FromMilliseconds(root.GetInt("transitionOffTime"));
             ScreenTimeout = root.GetInt("timeout");
             IsOverlay = root.GetBool("isOverlay");
-            foreach (XElement element in root.Elements())
+            foreach (XElement element in root.Elements("GameVariable"))
+            {
+                element.CheckAttributes(variableAttributesAndElements);
+                ScreenManager.DeclareGameVariable(element.GetString("name"), element.GetInt("value"));
+            }
+            foreach (XElement element in root.Elements().Where(e => e.Name.LocalName != "GameVariable"))
             {
                 Entity entity = element.Name.LocalName == "DrawableEntity" ? new DrawableEntity() : new Entity();
                 if (element.Name.LocalName != "Entity" && !(entity is DrawableEntity))

@@ -19,5 +19,22 @@ namespace iQualevia.States
         {
             get { return _screenMatrix; }
         }
+
+        /// <summary>Whether an entity above took this frame's click or tap, or the pointer.</summary>
+        internal bool ClickOrTapHandled
+        {
+            get { return _isClickOrTapHandled; }
+        }
+
+        internal bool PointedHandled
+        {
+            get { return _isPointedHandled; }
+        }
+
+        /// <summary>A point in window pixels, in the platform's layout.</summary>
+        internal Vector2 ToScreenPoint(Vector2 windowPoint)
+        {
+            return Vector2.Transform(windowPoint, Matrix.Invert(Platform.ScreenMatrix));
+        }
     }
 }

@@ -199,6 +199,10 @@ namespace iQualevia.States
         public virtual void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
             _otherScreenHasFocus = otherScreenHasFocus;
+            _previousMouseState = _mouseState;
+            _mouseState = Mouse.GetState();
+            _previousTouchState = _touchState;
+            _touchState = TouchPanel.GetState();
             _isClickOrTapHandled = false;
             _isPointedHandled = false;
             _isDragHandled = false;

@@ -26,15 +26,18 @@ namespace iQualevia.Behaviours.Actions
 
         public override void Act(GameTime gameTime)
         {
-            
+            _drawableEntity.DrawOrder = _order;
         }
         public override void Initialize(IGameContext context)
         {
-            
+            _context = context;
+            _drawableEntity = (DrawableEntity)context.GetEntity(_entityName);
         }
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-           
+            xmlElement.CheckAttributes(attributesAndElements);
+            _entityName = xmlElement.GetString("entityName");
+            _order = xmlElement.GetInt("order");
         }
     }
 }

@@ -27,17 +27,32 @@ namespace iQualevia.Behaviours.Actions
 
         public override void Act(GameTime gameTime)
         {
-           
+            SetVisibility(_drawableEntity);
+        }
+
+        private void SetVisibility(DrawableEntity entity)
+        {
+            entity.Visible = _actionMode == ActionMode.Show || (_actionMode == ActionMode.Toggle && !entity.Visible);
+            if (!_affectChildren)
+                return;
+            foreach (Entity child in entity.Children)
+            {
+                if (child is DrawableEntity drawableChild)
+                    SetVisibility(drawableChild);
+            }
         }
 
         public override void Initialize(IGameContext context)
         {
-            
+            _drawableEntity = (DrawableEntity)context.GetEntity(_entityName);
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-           
+            xmlElement.CheckAttributes(attributesAndElements);
+            _actionMode = (ActionMode)Enum.Parse(typeof(ActionMode), xmlElement.GetString("actionMode"));
+            _entityName = xmlElement.GetString("entityName");
+            _affectChildren = xmlElement.GetBool("affectChildren");
         }
     }
 }

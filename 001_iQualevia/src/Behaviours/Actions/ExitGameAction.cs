@@ -13,12 +13,12 @@ namespace iQualevia.Behaviours.Actions
 
         public override void Act(GameTime gameTime)
         {
-            
+            _context.ScreenManager.Game.Exit();
         }
 
         public override void Initialize(IGameContext context)
         {
-            
+            _context = context;
         }
     }
 }

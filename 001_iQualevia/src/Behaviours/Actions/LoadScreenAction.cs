@@ -7,6 +7,8 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using iQualevia.States;
+using iQualevia.Screens;
+using iQualevia.Extensions;
 using Microsoft.Xna.Framework;
 
 namespace iQualevia.Behaviours.Actions
@@ -34,17 +36,19 @@ namespace iQualevia.Behaviours.Actions
 
 		public override void Act(GameTime gameTime)
         {
-            
+            LoadingScreen.Load(_context.ScreenManager, _loadingIsSlow, null, new EntityScreen(_context.ScreenManager, _screenName));
         }
 
         public override void Initialize(IGameContext context)
         {
-            
+            _context = context;
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-           
+            xmlElement.CheckAttributes(attributesAndElements);
+            _screenName = xmlElement.GetString("screenName");
+            _loadingIsSlow = xmlElement.GetBool("loadingIsSlow", true);
         }
     }
 }

@@ -5,6 +5,8 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using System.Globalization;
+using System.IO;
 using iQualevia.Entities;
 using iQualevia.Entities.Components;
 using iQualevia.Extensions;
@@ -24,17 +26,21 @@ namespace iQualevia.Behaviours.Actions
 
         public override void Act(GameTime gameTime)
         {
-            
+            // A variable never saved keeps its value.
+            string file = SaveVariableAction.VariableFile(_variableName);
+            if (File.Exists(file))
+                _variable.SetValue(int.Parse(File.ReadAllText(file), CultureInfo.InvariantCulture));
         }
 
         public override void Initialize(IGameContext context)
         {
-            
+            _variable = context.GetGameVariable(_variableName);
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-            
+            xmlElement.CheckAttributes(attributesAndElements);
+            _variableName = xmlElement.GetString("gameVariable");
         }
     }
 }

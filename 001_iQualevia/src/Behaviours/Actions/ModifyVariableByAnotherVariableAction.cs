@@ -32,17 +32,40 @@ namespace iQualevia.Behaviours.Actions
 
         public override void Act(GameTime gameTime)
         {
-            
+            int other = _anotherVariable.Value;
+            switch (_modifyMode)
+            {
+                case ModifyMode.Set: _variable.SetValue(other); break;
+                case ModifyMode.Add: _variable.SetValue(_variable.Value + other); break;
+                case ModifyMode.Subtract: _variable.SetValue(_variable.Value - other); break;
+                case ModifyMode.ValueAt: _variable.SetValue(_values[other]); break;
+                case ModifyMode.Random:
+                    // A random one of the values, other than the one picked last time.
+                    int index;
+                    do
+                        index = Random.Shared.Next(_values.Length);
+                    while (_values.Length > 1 && index == _previousRnd[0]);
+                    _previousRnd[0] = index;
+                    _variable.SetValue(_values[index]);
+                    break;
+            }
         }
 
         public override void Initialize(IGameContext context)
         {
-            
+            _variable = context.GetGameVariable(_variableName);
+            _anotherVariable = context.GetGameVariable(_anotherVariableName);
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-           
+            xmlElement.CheckAttributes(attributesAndElements);
+            _variableName = xmlElement.GetString("variableOne");
+            _anotherVariableName = xmlElement.GetString("variableTwo");
+            _modifyMode = (ModifyMode)Enum.Parse(typeof(ModifyMode), xmlElement.GetString("mode"));
+            string values = xmlElement.GetString("values", "");
+            _values = Array.ConvertAll(values.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries), v => int.Parse(v.Trim()));
+            _previousRnd = new[] { -1 };
         }
     }
 }

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using iQualevia.States;
+using iQualevia.Extensions;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Media;
 
@@ -27,17 +28,22 @@ namespace iQualevia.Behaviours.Actions
 
 		public override void Act(GameTime gameTime)
         {
-           
+            foreach (GameScreen screen in _context.ScreenManager.GetScreens())
+            {
+                if (screen.ScreenName == _screenName)
+                    screen.ExitScreen();
+            }
         }
 
         public override void Initialize(IGameContext context)
         {
-            
+            _context = context;
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-            
+            xmlElement.CheckAttributes(attributesAndElements);
+            _screenName = xmlElement.GetString("screenName");
         }
     }
 }

@@ -5,6 +5,8 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using System.Globalization;
+using System.IO;
 using iQualevia.Entities;
 using iQualevia.Entities.Components;
 using iQualevia.Extensions;
@@ -22,19 +24,29 @@ namespace iQualevia.Behaviours.Actions
 			{"gameVariable",1},
 		};
 
+        /// <summary>The file that keeps a saved game variable, under the user's data folder.</summary>
+        internal static string VariableFile(string variableName)
+        {
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify),
+                "iQualevia", "variables", variableName + ".txt");
+        }
+
         public override void Act(GameTime gameTime)
         {
-            
+            string file = VariableFile(_variableName);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, _variable.Value.ToString(CultureInfo.InvariantCulture));
         }
 
         public override void Initialize(IGameContext context)
         {
-            
+            _variable = context.GetGameVariable(_variableName);
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-            
+            xmlElement.CheckAttributes(attributesAndElements);
+            _variableName = xmlElement.GetString("gameVariable");
         }
     }
 }

@@ -12,6 +12,7 @@ using iQualevia.Entities.Components;
 using iQualevia.States;
 using iQualevia.Maths;
 using iQualevia.Extensions;
+using iQualevia.Extensions;
 using Microsoft.Xna.Framework;
 
 namespace iQualevia.Behaviours.Actions
@@ -32,17 +33,24 @@ namespace iQualevia.Behaviours.Actions
 
         public override void Act(GameTime gameTime)
         {
-            
+            _entitySpriteComponent.SetTexture(_variable.Value, _updateBounds, _flipping);
         }
 
         public override void Initialize(IGameContext context)
         {
-            
+            _variable = context.GetGameVariable(_variableName);
+            _entitySpriteComponent = context.GetEntity(_entityName).GetComponent<SpriteComponent>();
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-            
+            xmlElement.CheckAttributes(attributesAndElements);
+            _variableName = xmlElement.GetString("gameVariable");
+            _entityName = xmlElement.GetString("entityName");
+            // The variable's value is the number of the texture; the element says how it is set.
+            XElement textureByVariable = xmlElement.Element("textureByVariable") ?? new XElement("textureByVariable", xmlElement.Attributes());
+            _updateBounds = textureByVariable.GetBool("updateBounds");
+            _flipping = (Flipping)Enum.Parse(typeof(Flipping), textureByVariable.GetString("flipping", "None"));
         }
     }
 }

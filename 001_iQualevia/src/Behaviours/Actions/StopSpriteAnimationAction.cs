@@ -26,17 +26,23 @@ namespace iQualevia.Behaviours.Actions
         
         public override void Act(GameTime gameTime)
         {
-            
+            // Either the running playback ends at its last frame, or the animation stops at once.
+            if (_stopAfterPlayback)
+                _entityAnimatingSpriteComponent.SetAnimationRepeat(false);
+            else
+                _entityAnimatingSpriteComponent.StopAnimation();
         }
 
         public override void Initialize(IGameContext context)
         {
-            
+            _entityAnimatingSpriteComponent = context.GetEntity(_entityName).GetComponent<AnimatingSpriteComponent>();
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-            
+            xmlElement.CheckAttributes(attributesAndElements);
+            _entityName = xmlElement.GetString("entityName");
+            _stopAfterPlayback = xmlElement.GetBool("stopAfterPlayback");
         }
     }
 }

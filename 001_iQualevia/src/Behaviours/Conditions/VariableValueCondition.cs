@@ -27,17 +27,27 @@ namespace iQualevia.Behaviours.Conditions
 
         public VariableValueCondition(string targetVariableName, int targetValue, ComparisionMethod comparisionMethod)
         {
-            
+            _targetVariableName = targetVariableName;
+            _targetValue = targetValue;
+            _comparisionMethod = comparisionMethod;
         }
 
         public override void Initialize(IGameContext context)
         {
-            
+            _targetVariable = context.GetGameVariable(_targetVariableName);
+        }
+
+        public override bool Check()
+        {
+            return Compare(_targetVariable.Value, _targetValue, _comparisionMethod);
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-            
+            xmlElement.CheckAttributes(attributesAndElements);
+            _targetVariableName = xmlElement.GetString("variableName");
+            _targetValue = xmlElement.GetInt("targetValue");
+            _comparisionMethod = (ComparisionMethod)System.Enum.Parse(typeof(ComparisionMethod), xmlElement.GetString("comparisionMethod"));
         }
     }
 }

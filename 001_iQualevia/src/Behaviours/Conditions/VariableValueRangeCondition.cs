@@ -30,22 +30,36 @@ namespace iQualevia.Behaviours.Conditions
         public VariableValueRangeCondition(string firstVariableName, RangeComparisionMethod comparisionMethod,
             int rangeStart, int rangeEnd)
         {
-           
+            _targetVariableName = firstVariableName;
+            _comparisionMethod = comparisionMethod;
+            _rangeStart = rangeStart;
+            _rangeEnd = rangeEnd;
         }
 
         public override void Reset()
         {
-            
+            // The condition keeps no running state: it reads the variable on every check.
         }
 
         public override void Initialize(IGameContext context)
         {
-            
+            _targetVariable = context.GetGameVariable(_targetVariableName);
+        }
+
+        /// <summary>Inside takes both bounds in; Outside is everything else.</summary>
+        public override bool Check()
+        {
+            bool inside = _targetVariable.Value >= _rangeStart && _targetVariable.Value <= _rangeEnd;
+            return _comparisionMethod == RangeComparisionMethod.Inside ? inside : !inside;
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-            
+            xmlElement.CheckAttributes(attributesAndElements);
+            _targetVariableName = xmlElement.GetString("variableName");
+            _rangeStart = xmlElement.GetInt("targetMinValue");
+            _rangeEnd = xmlElement.GetInt("targetMaxValue");
+            _comparisionMethod = (RangeComparisionMethod)System.Enum.Parse(typeof(RangeComparisionMethod), xmlElement.GetString("comparisionMethod"));
         }
     }
 }

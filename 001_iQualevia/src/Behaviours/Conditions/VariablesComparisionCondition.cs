@@ -31,17 +31,28 @@ namespace iQualevia.Behaviours.Conditions
         public VariablesComparisionCondition(string firstVariableName, string secondVariableName,
             ComparisionMethod comparisionMethod)
         {
-            
+            _targetVariableName = firstVariableName;
+            _secondTargetVariableName = secondVariableName;
+            _comparisionMethod = comparisionMethod;
         }
 
         public override void Initialize(IGameContext context)
         {
-            
+            _targetVariable = context.GetGameVariable(_targetVariableName);
+            _secondTargetVariable = context.GetGameVariable(_secondTargetVariableName);
+        }
+
+        public override bool Check()
+        {
+            return Compare(_targetVariable.Value, _secondTargetVariable.Value, _comparisionMethod);
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-           
+            xmlElement.CheckAttributes(attributesAndElements);
+            _targetVariableName = xmlElement.GetString("firstVariable");
+            _secondTargetVariableName = xmlElement.GetString("secondVariable");
+            _comparisionMethod = (ComparisionMethod)System.Enum.Parse(typeof(ComparisionMethod), xmlElement.GetString("comparisionMethod"));
         }
     }
 }
