@@ -10,6 +10,18 @@ using Xunit;
 
 namespace Tests
 {
+    /// <summary>Screens written by a test, shown the way the program shows its own.</summary>
+    static class TestScreens
+    {
+        public static EntityScreen Show(ScreenManager manager, string name, string xml)
+        {
+            File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "Content", "Screens", name + ".xml"), xml);
+            var screen = new EntityScreen(manager, name);
+            manager.AddScreen(screen, null);
+            return screen;
+        }
+    }
+
     public class QualeviaCoreTests : IDisposable
     {
         private readonly QualeviaGame game = new QualeviaGame(new string[0]);
@@ -82,15 +94,11 @@ namespace Tests
         [Fact]
         public void MissingRequiredAttributeIsReportedWithItsElement()
         {
-            string screens = Path.Combine(AppContext.BaseDirectory, "Content", "Screens");
-            File.WriteAllText(Path.Combine(screens, "NoY.xml"),
-                "<Screen><DrawableEntity name='a'><TransformationComponent x='1' /></DrawableEntity></Screen>");
-            File.WriteAllText(Path.Combine(screens, "NoName.xml"), "<Screen><Entity /></Screen>");
-
-            var noY = Assert.Throws<InvalidDataException>(() => Manager.AddScreen(new EntityScreen(Manager, "NoY"), null));
+            var noY = Assert.Throws<InvalidDataException>(() => TestScreens.Show(Manager, "NoY",
+                "<Screen><DrawableEntity name='a'><TransformationComponent x='1' /></DrawableEntity></Screen>"));
             Assert.Contains("<TransformationComponent>", noY.Message);
             Assert.Contains("'y'", noY.Message);
-            var noName = Assert.Throws<InvalidDataException>(() => Manager.AddScreen(new EntityScreen(Manager, "NoName"), null));
+            var noName = Assert.Throws<InvalidDataException>(() => TestScreens.Show(Manager, "NoName", "<Screen><Entity /></Screen>"));
             Assert.Contains("<Entity>", noName.Message);
             Assert.Contains("'name'", noName.Message);
         }

@@ -90,6 +90,7 @@ namespace iQualevia.Entities
                 if (type == null || !typeof(EntityComponent).IsAssignableFrom(type))
                     throw new InvalidDataException(string.Format("<{0}> in entity '{1}' is no component", componentElement.Name.LocalName, Name));
                 EntityComponent component = (EntityComponent)Activator.CreateInstance(type);
+                component.Entity = this;
                 component.UpdateOrder = componentElement.GetInt("updateOrder");
                 if (component is DrawableEntityComponent drawable)
                     drawable.DrawOrder = componentElement.GetInt("drawOrder");
