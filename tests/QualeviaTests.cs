@@ -55,7 +55,7 @@ namespace Tests
 
             var start = WaitForOnly(QualeviaGame.FirstScreenName);
 
-            Assert.Equal(new[] { "background", "logo", "star", "ball", "next" }, start.Entities.Select(e => e.Name));
+            Assert.Equal(new[] { "background", "logo", "star", "ball", "walker", "card", "next" }, start.Entities.Select(e => e.Name));
             var logo = (DrawableEntity)start.GetEntity("logo");
             Assert.Equal(1, logo.DrawOrder);
             Assert.Equal(@"Images\logo", logo.GetComponent<SpriteComponent>().CurrentTextureName);

@@ -27,6 +27,12 @@ namespace Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "xnb-" + Guid.NewGuid());
             Directory.CreateDirectory(dir);
+            Save(Path.Combine(dir, "asset.xnb"));
+            return new ContentManager(new GameServiceContainer(), dir).Load<T>("asset");
+        }
+
+        public void Save(string file)
+        {
             var head = new MemoryStream();
             var h = new BinaryWriter(head);
             h.Write7BitEncodedInt(readers.Count);
@@ -34,13 +40,12 @@ namespace Tests
             h.Write7BitEncodedInt(0);
             h.Write7BitEncodedInt(1);
             var payload = head.ToArray().Concat(body.ToArray()).ToArray();
-            using (var f = new BinaryWriter(File.Create(Path.Combine(dir, "asset.xnb"))))
+            using (var f = new BinaryWriter(File.Create(file)))
             {
                 f.Write(new[] { (byte)'X', (byte)'N', (byte)'B', (byte)'d', (byte)5, (byte)0 });
                 f.Write(10 + payload.Length);
                 f.Write(payload);
             }
-            return new ContentManager(new GameServiceContainer(), dir).Load<T>("asset");
         }
     }
 }

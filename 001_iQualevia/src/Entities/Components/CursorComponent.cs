@@ -20,15 +20,20 @@ namespace iQualevia.Entities.Components
         }
 
         TransformationComponent _transformation;
+        GameScreen _screen;
 
         internal override void Initialize(IGameContext context)
         {
-            
+            _screen = context.Screen;
+            _transformation = Entity.GetComponent<TransformationComponent>();
         }
 
         protected override void LocalUpdate(GameTime gameTime)
         {
-            
+            // The entity stands where the pointer is: the first touch, else the mouse.
+            TouchCollection touches = _screen.TouchState;
+            Vector2 point = touches.Count > 0 ? touches[0].Position : new Vector2(_screen.MouseState.X, _screen.MouseState.Y);
+            _transformation.SetPosition(_screen.ToScreenPoint(point));
         }
     }
 }

@@ -14,6 +14,7 @@ using iQualevia.Entities.Components;
 using iQualevia.Maths;
 using iQualevia.Managers;
 using iQualevia.States;
+using iQualevia.Extensions;
 
 namespace iQualevia.Entities.Components
 {
@@ -24,6 +25,13 @@ namespace iQualevia.Entities.Components
         InteractionComponent _interaction;
         bool _returnToStart;
         bool _validDragEntry;
+        Vector2 _lastPointerPosition;
+        GameScreen _screen;
+
+        static System.Collections.Generic.Dictionary<string, int> attributesAndElements = new System.Collections.Generic.Dictionary<string, int>
+        {
+            {"returnToStart", 0}
+        };
 
         public bool IsInDragMode
         {
@@ -32,27 +40,58 @@ namespace iQualevia.Entities.Components
 
         internal override void Initialize(IGameContext context)
         {
-            
+            _screen = context.Screen;
+            _transformation = Entity.GetComponent<TransformationComponent>();
+            _interaction = Entity.GetComponent<InteractionComponent>();
         }
 
         internal override void SetEnable(bool enable)
         {
-            
+            base.SetEnable(enable);
+            if (!enable && _isInDragMode)
+                ToggleDragMode(false, _returnToStart);
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-            
+            xmlElement.CheckAttributes(attributesAndElements);
+            _returnToStart = xmlElement.GetBool("returnToStart");
         }
 
         protected override void LocalUpdate(GameTime gameTime)
         {
-            
+            // A drag begins when the entity is held (the press began on it), follows the pointer
+            // while it stays down, wherever it goes, and ends when it is lifted.
+            if (!_isInDragMode)
+            {
+                if (_interaction.IsHolded)
+                {
+                    _validDragEntry = true;
+                    _lastPointerPosition = _interaction.PointerPosition;
+                    ToggleDragMode(true, false);
+                }
+                return;
+            }
+            if (!_interaction.IsPressed || !_validDragEntry)
+            {
+                ToggleDragMode(false, _returnToStart);
+                return;
+            }
+            _transformation.AdjustPosition(_interaction.PointerPosition - _lastPointerPosition);
+            _lastPointerPosition = _interaction.PointerPosition;
+            _screen.IsDragHandled = true;
         }
 
         private void ToggleDragMode(bool activate, bool returnToStart)
         {
-            
+            _isInDragMode = activate;
+            _screen.IsDragActive = activate;
+            if (!activate)
+            {
+                _validDragEntry = false;
+                if (returnToStart)
+                    _transformation.SetPosition(_transformation.InitialPosition);
+            }
         }
 
         /// <summary>
@@ -62,7 +101,7 @@ namespace iQualevia.Entities.Components
         {
             set
             {
-                
+                _returnToStart = value;
             }
         }
     }

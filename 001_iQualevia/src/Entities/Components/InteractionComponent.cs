@@ -33,6 +33,8 @@ namespace iQualevia.Entities.Components
         bool _isHolded;
         bool _validInteractionEntry;
         Rectangle _interactionBounds;
+        bool _isPressed;
+        Vector2 _pointerPosition;
         GameScreen _screen;
 
         static Dictionary<string, int> attributesAndElements = new Dictionary<string, int>
@@ -66,6 +68,17 @@ namespace iQualevia.Entities.Components
         public bool IsPointed
         {
             get { return _isPointed; }
+        }
+
+        /// <summary>Whether the pointer is down this frame, and where it is in the platform's layout.</summary>
+        internal bool IsPressed
+        {
+            get { return _isPressed; }
+        }
+
+        internal Vector2 PointerPosition
+        {
+            get { return _pointerPosition; }
         }
 
         internal override void SetEnable(bool enable)
@@ -123,6 +136,8 @@ namespace iQualevia.Entities.Components
                 _previousTouchLocation = new TouchLocation();
             }
             Vector2 screenPoint = _screen.ToScreenPoint(point);
+            _isPressed = pressed;
+            _pointerPosition = screenPoint;
             bool inside = _interactionBounds.Contains((int)screenPoint.X, (int)screenPoint.Y);
             // A press counts for the entity only when it began on it; an entity updated earlier
             // that took the pointer or the click keeps it from the ones after it.

@@ -10,6 +10,7 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using System.Xml.Linq;
+using iQualevia.Extensions;
 
 namespace iQualevia.Entities.Components
 {
@@ -31,6 +32,13 @@ namespace iQualevia.Entities.Components
         bool _isPlaying;
         double _currentSoundDuration;
         double _currentPlaybackTime;
+        IGameContext _context;
+        string _playOnLoad;
+
+        static Dictionary<string, int> attributesAndElements = new Dictionary<string, int>
+        {
+            {"Sound", 0}, {"play", 0}
+        };
 
         public double CurrentSoundDuration
         {
@@ -66,32 +74,70 @@ namespace iQualevia.Entities.Components
 
         internal override void Initialize(IGameContext context)
         {
-            
+            _context = context;
+            _transformation = Entity.GetComponent<TransformationComponent>();
         }
 
         protected internal override void LoadContent()
         {
-            
+            foreach (string name in _soundNames)
+            {
+                if (_sounds[name] == null)
+                    _sounds[name] = _context.Content.Load<SoundEffect>(name);
+            }
+            if (_playOnLoad != null)
+                PlaySound(_playOnLoad);
+        }
+
+        /// <summary>Plays the named sound from its start, stopping the one playing.</summary>
+        public void PlaySound(string soundName)
+        {
+            StopSound();
+            SoundEffect sound = _sounds[soundName];
+            _currentInstance = sound.CreateInstance();
+            _currentInstance.Play();
+            _currentSoundName = soundName;
+            _currentSoundDuration = sound.Duration.TotalMilliseconds;
+            _currentPlaybackTime = 0;
+            _isPlaying = true;
         }
 
         public void StopSound()
         {
-            
+            if (_currentInstance != null)
+                _currentInstance.Stop();
+            _isPlaying = false;
         }
 
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
-            
+            xmlElement.CheckAttributes(attributesAndElements);
+            foreach (XElement sound in xmlElement.Elements("Sound"))
+                AddSound(sound.GetString("name"));
+            _playOnLoad = xmlElement.GetString("play");
         }
 
         protected override void LocalUpdate(GameTime gameTime)
         {
-            
+            if (!_isPlaying)
+                return;
+            // The sound is over when its time has run or the device has finished it.
+            _currentPlaybackTime += gameTime.ElapsedGameTime.TotalMilliseconds;
+            if (_currentPlaybackTime >= _currentSoundDuration || _currentInstance.State == SoundState.Stopped)
+            {
+                _currentPlaybackTime = System.Math.Min(_currentPlaybackTime, _currentSoundDuration);
+                _isPlaying = false;
+            }
         }
 
         public void AddSound(string soundName)
         {
-            
+            _sounds = _sounds ?? new Dictionary<string, SoundEffect>();
+            _soundNames = _soundNames ?? new List<string>();
+            if (_sounds.ContainsKey(soundName))
+                return;
+            _sounds.Add(soundName, null);
+            _soundNames.Add(soundName);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace iQualevia.Entities.Components
 
         static Dictionary<string, int> attributesAndElements = new Dictionary<string, int>
         {
-            {"texture", 0}, {"Texture", 0}
+            {"texture", 0}, {"Texture", 0}, {"SpriteSheet", 0}
         };
 
         public string CurrentTextureName
@@ -72,6 +72,15 @@ namespace iQualevia.Entities.Components
 
         protected internal override void LoadContent()
         {
+            foreach (KeyValuePair<string, List<string>> sheet in _spriteSheetTextureNames)
+            {
+                foreach (KeyValuePair<string, Texture2D> region in SpriteSheet.LoadRegions(_context.Content, sheet.Key, sheet.Value.Count > 0 ? sheet.Value : null))
+                {
+                    if (!_textures.ContainsKey(region.Key))
+                        _textureNames.Add(region.Key);
+                    _textures[region.Key] = region.Value;
+                }
+            }
             foreach (string textureName in _textureNames)
             {
                 if (_textures[textureName] == null)
@@ -112,6 +121,13 @@ namespace iQualevia.Entities.Components
                 AddTexture(texture);
             foreach (XElement textureElement in xmlElement.Elements("Texture"))
                 AddTexture(textureElement.GetString("name"));
+            // A sheet gives every region, or the ones its <Region name> children list.
+            foreach (XElement sheetElement in xmlElement.Elements("SpriteSheet"))
+            {
+                AddSpriteSheet(sheetElement.GetString("name"));
+                foreach (XElement region in sheetElement.Elements("Region"))
+                    AddSpriteSheetTexture(sheetElement.GetString("name"), region.GetString("name"));
+            }
         }
 
         protected override void LocalUpdate(GameTime gameTime)
@@ -121,17 +137,22 @@ namespace iQualevia.Entities.Components
 
         protected override void LocalDraw(GameTime gameTime)
         {
-            if (_currentTexture == null || _transformation == null)
+            DrawTexture(_context, _transformation, _currentTexture, _spriteEffect);
+        }
+
+        /// <summary>Stretches the texture over the entity's scaled size, turned about its origin.</summary>
+        internal static void DrawTexture(IGameContext context, TransformationComponent transformation, Texture2D texture, SpriteEffects effect)
+        {
+            if (texture == null || transformation == null)
                 return;
-            // The texture is stretched over the entity's scaled size, turned about its origin.
-            float scale = _transformation.CurrentScale;
-            Vector2 position = _transformation.Position;
+            float scale = transformation.CurrentScale;
+            Vector2 position = transformation.Position;
             Rectangle destination = new Rectangle((int)position.X, (int)position.Y,
-                (int)(_transformation.Width * scale), (int)(_transformation.Height * scale));
-            Vector2 origin = _transformation.Width == 0 || _transformation.Height == 0 ? Vector2.Zero
-                : _transformation.Origin * new Vector2(_currentTexture.Width / (float)_transformation.Width, _currentTexture.Height / (float)_transformation.Height);
-            _context.Screen.SpriteBatch.Draw(_currentTexture, destination, null, Color.White * _context.Screen.TransitionAlpha,
-                _transformation.CurrentRotation, origin, _spriteEffect, 0);
+                (int)(transformation.Width * scale), (int)(transformation.Height * scale));
+            Vector2 origin = transformation.Width == 0 || transformation.Height == 0 ? Vector2.Zero
+                : transformation.Origin * new Vector2(texture.Width / (float)transformation.Width, texture.Height / (float)transformation.Height);
+            context.Screen.SpriteBatch.Draw(texture, destination, null, Color.White * context.Screen.TransitionAlpha,
+                transformation.CurrentRotation, origin, effect, 0);
         }
 
         public void AddTexture(string textureName)
@@ -145,14 +166,20 @@ namespace iQualevia.Entities.Components
         }
 
 		public void AddSpriteSheetTexture(string spriteSheetName, string textureId)
-		{
-			
-		}
+        {
+            _spriteSheetTextureNames = _spriteSheetTextureNames ?? new Dictionary<string, List<string>>();
+            if (!_spriteSheetTextureNames.ContainsKey(spriteSheetName))
+                _spriteSheetTextureNames.Add(spriteSheetName, new List<string>());
+            _spriteSheetTextureNames[spriteSheetName].Add(textureId);
+        }
 
 		public void AddSpriteSheet(string spriteSheetName)
-		{
-			
-		}
+        {
+            // An empty list stands for every region of the sheet.
+            _spriteSheetTextureNames = _spriteSheetTextureNames ?? new Dictionary<string, List<string>>();
+            if (!_spriteSheetTextureNames.ContainsKey(spriteSheetName))
+                _spriteSheetTextureNames.Add(spriteSheetName, new List<string>());
+        }
 
         public void AddTexture(Texture2D texture)
         {
