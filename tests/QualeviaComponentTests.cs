@@ -105,8 +105,12 @@ namespace Tests
         [Fact]
         public void AnimationAdvancesByItsIntervalThenRepeatsOrStopsComplete()
         {
-            var screen = Show("Frames", @"<DrawableEntity name='a'><TransformationComponent x='0' y='0' />
-                <AnimatingSpriteComponent play='Images\frame' interval='100'><Animation textures='Images\frame' count='3' /></AnimatingSpriteComponent></DrawableEntity>");
+            var screen = Show("Frames", @"<GameVariable name='stop' value='0' /><DrawableEntity name='a'><TransformationComponent x='0' y='0' />
+                <AnimatingSpriteComponent play='Images\frame' interval='100'><Animation textures='Images\frame' count='3' /></AnimatingSpriteComponent></DrawableEntity>
+                <DrawableEntity name='b'><TransformationComponent x='0' y='0' />
+                <AnimatingSpriteComponent play='Images\frame' interval='100' repeat='true'><Animation textures='Images\frame' count='3' /></AnimatingSpriteComponent>
+                <BehaviourComponent expression='0'><VariableValueCondition variableName='stop' targetValue='1' comparisionMethod='Equal' />
+                <StopSpriteAnimationAction entityName='b' stopAfterPlayback='true' /></BehaviourComponent></DrawableEntity>");
             var animation = screen.GetEntity("a").GetComponent<AnimatingSpriteComponent>();
 
             Assert.Equal(300, animation.CurrentAnimationDuration);
@@ -119,6 +123,14 @@ namespace Tests
             Assert.Equal(2, animation.CurrentFrame);
             Assert.True(animation.IsPlaybackComplete);
             Assert.Equal(300, animation.CurrentPlaybackTime);
+
+            var repeating = screen.GetEntity("b").GetComponent<AnimatingSpriteComponent>();
+            Assert.Equal(0, repeating.CurrentFrame);
+            Manager.GetGameVariable("stop").SetValue(1);
+            screen.Update(Elapsed(250), false, false);
+            Assert.False(repeating.AnimationRepeat);
+            screen.Update(Elapsed(300), false, false);
+            Assert.True(repeating.IsPlaybackComplete);
 
             animation.PlayAnimation(@"Images\frame", 100, true, true, AnimationDirection.Backward, Flipping.Horizontal);
             Assert.Equal(2, animation.CurrentFrame);
