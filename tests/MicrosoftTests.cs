@@ -11,11 +11,7 @@ namespace Tests
         [Fact]
         public void TextureAtlasReaderReadsNamedRegions()
         {
-            var x = new Xnb(Xnb.Reader("BelveLin.XnaUtility.TextureAtlasReader"),
-                Xnb.Framework("DictionaryReader`2[[System.String, System.Private.CoreLib],[BelveLin.XnaUtility.TextureRegion, Microsoft.Xna.Extensions]]"),
-                Xnb.Framework("StringReader"),
-                Xnb.Framework("ReflectiveReader`1[[BelveLin.XnaUtility.TextureRegion, Microsoft.Xna.Extensions]]"),
-                Xnb.Framework("RectangleReader"), Xnb.Framework("Vector2Reader"), Xnb.Framework("BooleanReader"));
+            var x = Xnb.Atlas();
             x.Object(2);
             x.W.Write(1);
             x.Object(3); x.W.Write("hero");

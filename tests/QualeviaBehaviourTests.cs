@@ -41,20 +41,8 @@ namespace Tests
         }
     }
 
-    public class QualeviaBehaviourTests : IDisposable
+    public class QualeviaBehaviourTests : QualeviaGameTests
     {
-        private readonly QualeviaGame game = new QualeviaGame(new string[0]);
-        private ScreenManager Manager { get { return Games.Field<ScreenManager>(game, "_screenManager"); } }
-
-        public QualeviaBehaviourTests() { Games.Frames(game, 1); }
-
-        public void Dispose() { game.Dispose(); }
-
-        private static GameTime Elapsed(double milliseconds)
-        {
-            return new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(milliseconds));
-        }
-
         private static MouseState Mouse(int x, int y, ButtonState left)
         {
             return new MouseState(x, y, 0, left, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);

@@ -13,20 +13,8 @@ using Xunit;
 
 namespace Tests
 {
-    public class QualeviaComponentTests : IDisposable
+    public class QualeviaComponentTests : QualeviaGameTests
     {
-        private readonly QualeviaGame game = new QualeviaGame(new string[0]);
-        private ScreenManager Manager { get { return Games.Field<ScreenManager>(game, "_screenManager"); } }
-
-        public QualeviaComponentTests() { Games.Frames(game, 1); }
-
-        public void Dispose() { game.Dispose(); }
-
-        private static GameTime Elapsed(double milliseconds)
-        {
-            return new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(milliseconds));
-        }
-
         /// <summary>One update of the screen with the left button down or up at a window point.</summary>
         private void Pointer(EntityScreen screen, int x, int y, bool pressed, double milliseconds = 16)
         {
@@ -70,11 +58,7 @@ namespace Tests
             string sheets = Path.Combine(AppContext.BaseDirectory, "Content", "Sheets");
             Directory.CreateDirectory(sheets);
             File.Copy(Path.Combine(AppContext.BaseDirectory, "Content", "Images", "logo.xnb"), Path.Combine(sheets, "demoTexture.xnb"), true);
-            var x = new Xnb(Xnb.Reader("BelveLin.XnaUtility.TextureAtlasReader"),
-                Xnb.Framework("DictionaryReader`2[[System.String, System.Private.CoreLib],[BelveLin.XnaUtility.TextureRegion, Microsoft.Xna.Extensions]]"),
-                Xnb.Framework("StringReader"),
-                Xnb.Framework("ReflectiveReader`1[[BelveLin.XnaUtility.TextureRegion, Microsoft.Xna.Extensions]]"),
-                Xnb.Framework("RectangleReader"), Xnb.Framework("Vector2Reader"), Xnb.Framework("BooleanReader"));
+            var x = Xnb.Atlas();
             x.Object(2);
             x.W.Write(2);
             foreach (var region in new[] { ("b", 32, 64), ("a", 16, 8) })

@@ -22,14 +22,24 @@ namespace Tests
         }
     }
 
-    public class QualeviaCoreTests : IDisposable
+    /// <summary>A started QualeviaGame and its screen manager.</summary>
+    public abstract class QualeviaGameTests : IDisposable
     {
-        private readonly QualeviaGame game = new QualeviaGame(new string[0]);
-        private ScreenManager Manager { get { return Games.Field<ScreenManager>(game, "_screenManager"); } }
+        protected readonly QualeviaGame game = new QualeviaGame(new string[0]);
+        protected ScreenManager Manager { get { return Games.Field<ScreenManager>(game, "_screenManager"); } }
 
-        public QualeviaCoreTests() { Games.Frames(game, 1); }
+        protected QualeviaGameTests() { Games.Frames(game, 1); }
 
         public void Dispose() { game.Dispose(); }
+
+        protected static Microsoft.Xna.Framework.GameTime Elapsed(double milliseconds)
+        {
+            return new Microsoft.Xna.Framework.GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(milliseconds));
+        }
+    }
+
+    public class QualeviaCoreTests : QualeviaGameTests
+    {
 
         /// <summary>Runs frames until only an entity screen of that name is left, or fails after 10 s.</summary>
         private EntityScreen WaitForOnly(string screenName)

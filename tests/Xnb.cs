@@ -16,6 +16,16 @@ namespace Tests
             W = new BinaryWriter(body);
         }
 
+        /// <summary>An .xnb of a TextureAtlas: the readers its region map needs.</summary>
+        public static Xnb Atlas()
+        {
+            return new Xnb(Reader("BelveLin.XnaUtility.TextureAtlasReader"),
+                Framework("DictionaryReader`2[[System.String, System.Private.CoreLib],[BelveLin.XnaUtility.TextureRegion, Microsoft.Xna.Extensions]]"),
+                Framework("StringReader"),
+                Framework("ReflectiveReader`1[[BelveLin.XnaUtility.TextureRegion, Microsoft.Xna.Extensions]]"),
+                Framework("RectangleReader"), Framework("Vector2Reader"), Framework("BooleanReader"));
+        }
+
         public static string Reader(string type, string assembly = "Microsoft.Xna.Extensions") => type + ", " + assembly;
         public static string Framework(string reader) => "Microsoft.Xna.Framework.Content." + reader + ", MonoGame.Framework";
 
