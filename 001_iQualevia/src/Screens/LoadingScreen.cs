@@ -118,6 +118,9 @@ namespace iQualevia.Screens
 			{
 				_transitionIn = true;
 				_maskScale = MinMaskSize;
+				// The circle reveals the loaded screens as they will stand, so they need no fade of their own.
+				foreach (GameScreen screen in _screensToLoad)
+					screen.SkipTransitionOn();
 			}
 			else if (_transitionIn)
 			{
@@ -173,9 +176,12 @@ namespace iQualevia.Screens
 			// The screens that were shown are gone once this one is the only one left.
 			if (ScreenState == ScreenState.Active && ScreenManager.GetScreens().Count == 1)
 				_otherScreensAreGone = true;
+			// The transition's render targets leave the back buffer to be drawn again from black.
 			if (_transitionIn)
+			{
 				DrawTransition(gameTime);
-			SpriteBatch.GraphicsDevice.Clear(Color.Black);
+				SpriteBatch.GraphicsDevice.Clear(Color.Black);
+			}
 			SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, ScreenMatrix);
 			if (_loadingIsSlow)
 			{

@@ -20,6 +20,12 @@ namespace iQualevia.States
             get { return _screenMatrix; }
         }
 
+        /// <summary>Shows the screen fully at once, for a screen that another one reveals.</summary>
+        internal void SkipTransitionOn()
+        {
+            _transitionPosition = 0;
+        }
+
         /// <summary>Whether an entity above took this frame's click or tap, or the pointer.</summary>
         internal bool ClickOrTapHandled
         {
