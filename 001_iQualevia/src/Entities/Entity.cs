@@ -64,10 +64,18 @@ namespace iQualevia.Entities
         public void AddComponent(EntityComponent component)
         {
             component.Entity = this;
-            int index = _components.Count;
-            while (index > 0 && ComponentUpdateOrderComparer.Default.Compare(_components[index - 1], component) > 0)
-                index--;
-            _components.Insert(index, component);
+            _components.InsertInOrder(component, ComponentUpdateOrderComparer.Default);
+        }
+
+        /// <summary>The entity an <Entity> or <DrawableEntity> element stands for, or null for any other element.</summary>
+        internal static Entity Create(XElement element)
+        {
+            switch (element.Name.LocalName)
+            {
+                case "Entity": return new Entity();
+                case "DrawableEntity": return new DrawableEntity();
+                default: return null;
+            }
         }
 
         public virtual void Load(XElement xmlElement, bool readRealtimeData)
@@ -78,9 +86,9 @@ namespace iQualevia.Entities
             Enabled = xmlElement.GetBool("enabled", true);
             foreach (XElement componentElement in xmlElement.Elements())
             {
-                if (componentElement.Name.LocalName == "Entity" || componentElement.Name.LocalName == "DrawableEntity")
+                Entity child = Create(componentElement);
+                if (child != null)
                 {
-                    Entity child = componentElement.Name.LocalName == "Entity" ? new Entity() : new DrawableEntity();
                     child.Load(componentElement, readRealtimeData);
                     _children.Add(child);
                     continue;

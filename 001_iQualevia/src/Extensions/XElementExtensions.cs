@@ -43,6 +43,13 @@ namespace iQualevia.Extensions
             return value == null ? defaultValue : float.Parse(value, CultureInfo.InvariantCulture);
         }
 
+        /// <summary>The named value of the enum, or the default when the element has none.</summary>
+        public static T GetEnum<T>(this XElement element, string name, T defaultValue = default(T)) where T : struct
+        {
+            string value = element.GetString(name);
+            return value == null ? defaultValue : (T)System.Enum.Parse(typeof(T), value);
+        }
+
         public static bool GetBool(this XElement element, string name, bool defaultValue = false)
         {
             string value = element.GetString(name);

@@ -87,14 +87,11 @@ namespace iQualevia.Screens
             }
             foreach (XElement element in root.Elements().Where(e => e.Name.LocalName != "GameVariable"))
             {
-                Entity entity = element.Name.LocalName == "DrawableEntity" ? new DrawableEntity() : new Entity();
-                if (element.Name.LocalName != "Entity" && !(entity is DrawableEntity))
+                Entity entity = Entity.Create(element);
+                if (entity == null)
                     throw new InvalidDataException(string.Format("<{0}> on screen '{1}' is no entity", element.Name.LocalName, ScreenName));
                 entity.Load(element, false);
-                int index = _entities.Count;
-                while (index > 0 && EntityUpdateOrderComparer.Default.Compare(_entities[index - 1], entity) > 0)
-                    index--;
-                _entities.Insert(index, entity);
+                _entities.InsertInOrder(entity, EntityUpdateOrderComparer.Default);
             }
             foreach (Entity entity in _entities)
                 entity.Initialize(this);

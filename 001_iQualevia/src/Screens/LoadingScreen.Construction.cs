@@ -20,11 +20,5 @@ namespace iQualevia.Screens
             _backgroundThreadExit = new ManualResetEvent(false);
             _backgroundThread = new Thread(BackgroundWorkerThread) { IsBackground = true };
         }
-
-        /// <summary>The share of the given screens loaded so far, from 0 to 1.</summary>
-        public float LoadingProgress
-        {
-            get { return _previousLoadingProgress; }
-        }
     }
 }

@@ -50,7 +50,7 @@ namespace iQualevia.Behaviours.Actions
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
             xmlElement.CheckAttributes(attributesAndElements);
-            _actionMode = (ActionMode)Enum.Parse(typeof(ActionMode), xmlElement.GetString("actionMode"));
+            _actionMode = xmlElement.GetEnum<ActionMode>("actionMode");
             _entityName = xmlElement.GetString("entityName");
             _affectChildren = xmlElement.GetBool("affectChildren");
         }

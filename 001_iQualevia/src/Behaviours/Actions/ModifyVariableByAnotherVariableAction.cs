@@ -62,7 +62,7 @@ namespace iQualevia.Behaviours.Actions
             xmlElement.CheckAttributes(attributesAndElements);
             _variableName = xmlElement.GetString("variableOne");
             _anotherVariableName = xmlElement.GetString("variableTwo");
-            _modifyMode = (ModifyMode)Enum.Parse(typeof(ModifyMode), xmlElement.GetString("mode"));
+            _modifyMode = xmlElement.GetEnum<ModifyMode>("mode");
             string values = xmlElement.GetString("values", "");
             _values = Array.ConvertAll(values.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries), v => int.Parse(v.Trim()));
             _previousRnd = new[] { -1 };

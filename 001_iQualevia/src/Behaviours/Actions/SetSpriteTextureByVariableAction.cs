@@ -50,7 +50,7 @@ namespace iQualevia.Behaviours.Actions
             // The variable's value is the number of the texture; the element says how it is set.
             XElement textureByVariable = xmlElement.Element("textureByVariable") ?? new XElement("textureByVariable", xmlElement.Attributes());
             _updateBounds = textureByVariable.GetBool("updateBounds");
-            _flipping = (Flipping)Enum.Parse(typeof(Flipping), textureByVariable.GetString("flipping", "None"));
+            _flipping = textureByVariable.GetEnum<Flipping>("flipping", Flipping.None);
         }
     }
 }

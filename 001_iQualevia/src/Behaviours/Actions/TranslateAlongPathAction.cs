@@ -72,7 +72,7 @@ namespace iQualevia.Behaviours.Actions
             xmlElement.CheckAttributes(attributesAndElements);
             _entityName = xmlElement.GetString("entityName");
             _time = xmlElement.GetFloat("timeAction");
-            _tangents = (CurveTangent)Enum.Parse(typeof(CurveTangent), xmlElement.GetString("tangents", "Smooth"));
+            _tangents = xmlElement.GetEnum<CurveTangent>("tangents", CurveTangent.Smooth);
             // The path is "x,y x,y ...": points passed at even steps of the action's time.
             string[] points = xmlElement.GetString("path").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < points.Length; i++)

@@ -47,7 +47,7 @@ namespace iQualevia.Behaviours.Conditions
             xmlElement.CheckAttributes(attributesAndElements);
             _targetVariableName = xmlElement.GetString("variableName");
             _targetValue = xmlElement.GetInt("targetValue");
-            _comparisionMethod = (ComparisionMethod)System.Enum.Parse(typeof(ComparisionMethod), xmlElement.GetString("comparisionMethod"));
+            _comparisionMethod = xmlElement.GetEnum<ComparisionMethod>("comparisionMethod");
         }
     }
 }

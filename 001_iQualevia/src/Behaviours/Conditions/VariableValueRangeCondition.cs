@@ -59,7 +59,7 @@ namespace iQualevia.Behaviours.Conditions
             _targetVariableName = xmlElement.GetString("variableName");
             _rangeStart = xmlElement.GetInt("targetMinValue");
             _rangeEnd = xmlElement.GetInt("targetMaxValue");
-            _comparisionMethod = (RangeComparisionMethod)System.Enum.Parse(typeof(RangeComparisionMethod), xmlElement.GetString("comparisionMethod"));
+            _comparisionMethod = xmlElement.GetEnum<RangeComparisionMethod>("comparisionMethod");
         }
     }
 }

@@ -52,7 +52,7 @@ namespace iQualevia.Behaviours.Conditions
             xmlElement.CheckAttributes(attributesAndElements);
             _targetVariableName = xmlElement.GetString("firstVariable");
             _secondTargetVariableName = xmlElement.GetString("secondVariable");
-            _comparisionMethod = (ComparisionMethod)System.Enum.Parse(typeof(ComparisionMethod), xmlElement.GetString("comparisionMethod"));
+            _comparisionMethod = xmlElement.GetEnum<ComparisionMethod>("comparisionMethod");
         }
     }
 }

@@ -125,8 +125,7 @@ namespace iQualevia.Entities.Components
             _animationUpdateBounds = updateBounds;
             _animationDirection = direction;
             _animationFlipping = flipping;
-            _spriteEffect = flipping == Flipping.Horizontal ? SpriteEffects.FlipHorizontally
-                : flipping == Flipping.Vertical ? SpriteEffects.FlipVertically : SpriteEffects.None;
+            _spriteEffect = SpriteComponent.SpriteEffectsOf(flipping);
             StartPlayAnimation(animation);
         }
 
@@ -257,8 +256,8 @@ namespace iQualevia.Entities.Components
             _playOnLoad = xmlElement.GetString("play");
             _animationRepeat = xmlElement.GetBool("repeat");
             _animationUpdateBounds = xmlElement.GetBool("updateBounds", true);
-            _animationDirection = (AnimationDirection)System.Enum.Parse(typeof(AnimationDirection), xmlElement.GetString("direction", "Forward"));
-            _animationFlipping = (Flipping)System.Enum.Parse(typeof(Flipping), xmlElement.GetString("flipping", "None"));
+            _animationDirection = xmlElement.GetEnum<AnimationDirection>("direction", AnimationDirection.Forward);
+            _animationFlipping = xmlElement.GetEnum<Flipping>("flipping", Flipping.None);
             _playInterval = xmlElement.GetInt("interval");
         }
 

@@ -208,15 +208,15 @@ namespace iQualevia.Entities.Components
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
             xmlElement.CheckAttributes(attributesAndElements);
-            _mode = (HighlightMode)Enum.Parse(typeof(HighlightMode), xmlElement.GetString("mode", "Color"));
-            _source = (HighlightSource)Enum.Parse(typeof(HighlightSource), xmlElement.GetString("source", "Pointed"));
+            _mode = xmlElement.GetEnum<HighlightMode>("mode", HighlightMode.Color);
+            _source = xmlElement.GetEnum<HighlightSource>("source", HighlightSource.Pointed);
             string[] rgba = xmlElement.GetString("color", "255,255,255,255").Split(',');
             _highlightColor = new Color(int.Parse(rgba[0]), int.Parse(rgba[1]), int.Parse(rgba[2]), rgba.Length > 3 ? int.Parse(rgba[3]) : 255);
             _textureName = xmlElement.GetString("texture");
             inHighlightTime = xmlElement.GetFloat("inTime", 200);
             outHighlightTime = xmlElement.GetFloat("outTime", 200);
-            inFormula = (InterpolationFormula)Enum.Parse(typeof(InterpolationFormula), xmlElement.GetString("inFormula", "Linear"));
-            outFormula = (InterpolationFormula)Enum.Parse(typeof(InterpolationFormula), xmlElement.GetString("outFormula", "Linear"));
+            inFormula = xmlElement.GetEnum<InterpolationFormula>("inFormula", InterpolationFormula.Linear);
+            outFormula = xmlElement.GetEnum<InterpolationFormula>("outFormula", InterpolationFormula.Linear);
             _timeout = xmlElement.GetFloat("timeout");
         }
 

@@ -95,8 +95,7 @@ namespace iQualevia.Entities.Components
         {
             _currentTexture = _textures[textureName];
             _currentTextureName = textureName;
-            _spriteEffect = flipping == Flipping.Horizontal ? SpriteEffects.FlipHorizontally
-                : flipping == Flipping.Vertical ? SpriteEffects.FlipVertically : SpriteEffects.None;
+            _spriteEffect = SpriteEffectsOf(flipping);
             if (updateEntityTransform && _transformation != null)
             {
                 _transformation.SetWidth(_currentTexture.Width);
@@ -138,6 +137,12 @@ namespace iQualevia.Entities.Components
         protected override void LocalDraw(GameTime gameTime)
         {
             DrawTexture(_context, _transformation, _currentTexture, _spriteEffect);
+        }
+
+        internal static SpriteEffects SpriteEffectsOf(Flipping flipping)
+        {
+            return flipping == Flipping.Horizontal ? SpriteEffects.FlipHorizontally
+                : flipping == Flipping.Vertical ? SpriteEffects.FlipVertically : SpriteEffects.None;
         }
 
         /// <summary>Stretches the texture over the entity's scaled size, turned about its origin.</summary>
