@@ -43,19 +43,11 @@ namespace Tests
 
     public class QualeviaBehaviourTests : QualeviaGameTests
     {
-        private static MouseState Mouse(int x, int y, ButtonState left)
-        {
-            return new MouseState(x, y, 0, left, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
-        }
-
         /// <summary>A press and a release at a point, as two updates of the screen.</summary>
         private void Click(EntityScreen screen, int x, int y)
         {
-            Manager.InputState._mouseState = Mouse(x, y, ButtonState.Pressed);
-            screen.Update(Elapsed(16), false, false);
-            screen._mouseState = Mouse(x, y, ButtonState.Pressed);
-            Manager.InputState._mouseState = Mouse(x, y, ButtonState.Released);
-            screen.Update(Elapsed(16), false, false);
+            Pointer(screen, x, y, true);
+            Pointer(screen, x, y, false);
         }
 
         [Fact]

@@ -15,14 +15,6 @@ namespace Tests
 {
     public class QualeviaComponentTests : QualeviaGameTests
     {
-        /// <summary>One update of the screen with the left button down or up at a window point.</summary>
-        private void Pointer(EntityScreen screen, int x, int y, bool pressed, double milliseconds = 16)
-        {
-            screen._mouseState = Manager.InputState._mouseState;
-            Manager.InputState._mouseState = new MouseState(x, y, 0, pressed ? ButtonState.Pressed : ButtonState.Released,
-                ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
-            screen.Update(Elapsed(milliseconds), false, false);
-        }
 
         private EntityScreen Show(string name, string entities)
         {

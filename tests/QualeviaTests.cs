@@ -6,6 +6,7 @@ using iQualevia.Entities.Components;
 using iQualevia.Managers;
 using iQualevia.Screens;
 using iQualevia.States;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace Tests
@@ -35,6 +36,15 @@ namespace Tests
         protected static Microsoft.Xna.Framework.GameTime Elapsed(double milliseconds)
         {
             return new Microsoft.Xna.Framework.GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(milliseconds));
+        }
+
+        /// <summary>One update of the screen with the left button down or up at a window point.</summary>
+        protected void Pointer(EntityScreen screen, int x, int y, bool pressed, double milliseconds = 16)
+        {
+            screen._mouseState = Manager.InputState._mouseState;
+            Manager.InputState._mouseState = new MouseState(x, y, 0, pressed ? ButtonState.Pressed : ButtonState.Released,
+                ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+            screen.Update(Elapsed(milliseconds), false, false);
         }
     }
 
