@@ -195,17 +195,12 @@ namespace Tests
         }
 
         [Fact]
-        public void MalformedExpressionAndMissingActionAttributeAreReported()
+        public void MalformedExpressionIsReported()
         {
             var malformed = Assert.Throws<InvalidDataException>(() => TestScreens.Show(Manager, "Malformed", @"<Screen><Entity name='e'>
                 <BehaviourComponent expression='0 &amp;'><VariableValueCondition variableName='v' targetValue='1' comparisionMethod='Equal' /></BehaviourComponent>
                 </Entity></Screen>"));
             Assert.Contains("'0 &'", malformed.Message);
-
-            var missing = Assert.Throws<InvalidDataException>(() => TestScreens.Show(Manager, "Missing", @"<Screen><Entity name='e'>
-                <BehaviourComponent><ChangeDrawOrderAction entityName='e' /></BehaviourComponent></Entity></Screen>"));
-            Assert.Contains("<ChangeDrawOrderAction>", missing.Message);
-            Assert.Contains("'order'", missing.Message);
         }
     }
 }

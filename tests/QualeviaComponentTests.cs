@@ -27,15 +27,7 @@ namespace Tests
             var screen = Show("Drawn", @"<DrawableEntity name='s'><TransformationComponent x='200' y='100' scale='0.5' originX='0' originY='0' />
                 <SpriteComponent texture='Images\logo' /></DrawableEntity>");
             screen.Update(Elapsed(16), false, false);
-            var device = game.GraphicsDevice;
-            using var target = new RenderTarget2D(device, 1024, 768);
-            device.SetRenderTarget(target);
-            device.Clear(Color.Black);
-            screen.Draw(Elapsed(16));
-            device.SetRenderTarget(null);
-            var pixels = new Color[1024 * 768];
-            target.GetData(pixels);
-            Func<int, int, Color> at = (x, y) => pixels[y * 1024 + x];
+            var at = Drawn(screen);
 
             Assert.Equal(new Rectangle(200, 100, 160, 80), screen.GetEntity("s").GetComponent<TransformationComponent>().Bounds);
             Assert.Equal(new Color(0xf0, 0xc0, 0x40), at(201, 101));
@@ -72,10 +64,12 @@ namespace Tests
             Assert.Equal("a", sprite.CurrentTextureName);
             sprite.SetTexture("b", true, Flipping.None);
             Assert.Equal(new Point(32, 64), new Point(sprite.CurrentTexture.Width, sprite.CurrentTexture.Height));
-            Assert.Equal(64, entity.GetComponent<TransformationComponent>().Height);
-            var animation = entity.GetComponent<AnimatingSpriteComponent>();
+            var transformation = entity.GetComponent<TransformationComponent>();
+            Assert.Equal(64, transformation.Height);
+            sprite.SetTexture("a", true, Flipping.None);
+            // The animation's second frame is region b, and it sets the bounds to its size.
             screen.Update(Elapsed(100), false, false);
-            Assert.Equal(1, animation.CurrentFrame);
+            Assert.Equal(64, transformation.Height);
         }
 
         [Fact]
@@ -83,25 +77,28 @@ namespace Tests
         {
             var screen = Show("Frames", @"<GameVariable name='stop' value='0' /><DrawableEntity name='a'><TransformationComponent x='0' y='0' />
                 <AnimatingSpriteComponent play='Images\frame' interval='100'><Animation textures='Images\frame' count='3' /></AnimatingSpriteComponent></DrawableEntity>
-                <DrawableEntity name='b'><TransformationComponent x='0' y='0' />
+                <DrawableEntity name='b'><TransformationComponent x='200' y='0' />
                 <AnimatingSpriteComponent play='Images\frame' interval='100' repeat='true'><Animation textures='Images\frame' count='3' /></AnimatingSpriteComponent>
                 <BehaviourComponent expression='0'><VariableValueCondition variableName='stop' targetValue='1' comparisionMethod='Equal' />
                 <StopSpriteAnimationAction entityName='b' stopAfterPlayback='true' /></BehaviourComponent></DrawableEntity>");
             var animation = screen.GetEntity("a").GetComponent<AnimatingSpriteComponent>();
+            // Frames 1 to 3 are drawn in their own colours; which one shows, for the entity at x.
+            var colours = new[] { new Color(0xe0, 0x40, 0x80), new Color(0x80, 0xe0, 0x40), new Color(0x40, 0x80, 0xe0) };
+            Func<int, int> frame = x => Array.IndexOf(colours, Drawn(screen)(x + 10, 10));
 
             Assert.Equal(300, animation.CurrentAnimationDuration);
             screen.Update(Elapsed(150), false, false);
-            Assert.Equal(1, animation.CurrentFrame);
+            Assert.Equal(1, frame(0));
             screen.Update(Elapsed(100), false, false);
             Assert.True(animation.AnimationAtEnd);
             Assert.False(animation.IsPlaybackComplete);
             screen.Update(Elapsed(100), false, false);
-            Assert.Equal(2, animation.CurrentFrame);
+            Assert.Equal(2, frame(0));
             Assert.True(animation.IsPlaybackComplete);
             Assert.Equal(300, animation.CurrentPlaybackTime);
 
             var repeating = screen.GetEntity("b").GetComponent<AnimatingSpriteComponent>();
-            Assert.Equal(0, repeating.CurrentFrame);
+            Assert.Equal(0, frame(200));
             Manager.GetGameVariable("stop").SetValue(1);
             screen.Update(Elapsed(250), false, false);
             Assert.False(repeating.AnimationRepeat);
@@ -109,20 +106,20 @@ namespace Tests
             Assert.True(repeating.IsPlaybackComplete);
 
             animation.PlayAnimation(@"Images\frame", 100, true, true, AnimationDirection.Backward, Flipping.Horizontal);
-            Assert.Equal(2, animation.CurrentFrame);
+            Assert.Equal(2, frame(0));
             screen.Update(Elapsed(300), false, false);
-            Assert.Equal(2, animation.CurrentFrame);
+            Assert.Equal(2, frame(0));
             Assert.False(animation.IsPlaybackComplete);
 
             animation.BreakAnimation();
             screen.Update(Elapsed(100), false, false);
-            Assert.Equal(2, animation.CurrentFrame);
+            Assert.Equal(2, frame(0));
             animation.ResetAnimation();
             screen.Update(Elapsed(100), false, false);
             animation.StopAnimation();
-            Assert.Equal(2, animation.CurrentFrame);
+            Assert.Equal(2, frame(0));
             animation.AdvanceToEnd();
-            Assert.Equal(0, animation.CurrentFrame);
+            Assert.Equal(0, frame(0));
             Assert.True(animation.IsPlaybackComplete);
         }
 
@@ -135,8 +132,12 @@ namespace Tests
             var small = screen.GetEntity("small").GetComponent<InteractionComponent>();
             var hidden = screen.GetEntity("hidden").GetComponent<InteractionComponent>();
 
-            Pointer(screen, 0, 0, false);
-            Assert.Equal(new Rectangle(80, 90, 50, 30), small.InteractionBounds);
+            // The 10 x 10 entity takes the pointer over 50 x 30 around its centre, from (80, 90) to (129, 119).
+            foreach (var (x, y, inside) in new[] { (80, 90, true), (129, 119, true), (79, 100, false), (130, 100, false), (100, 89, false), (100, 120, false) })
+            {
+                Pointer(screen, x, y, false);
+                Assert.Equal(inside, small.IsPointed);
+            }
 
             Pointer(screen, 128, 117, false);
             Assert.True(small.IsPointed);
@@ -193,14 +194,13 @@ namespace Tests
 
             Pointer(screen, 50, 50, false, 100);
             Assert.Equal(HighlightState.In, pointed.State);
-            Assert.Equal(0.25f, pointed.HighlightAmount, 3);
             Assert.Equal(new Color(255, 0, 0, 255) * 0.25f, pointed.CurrentHighlightColor);
             Pointer(screen, 50, 50, false, 100);
             Assert.Equal(HighlightState.Highlighted, pointed.State);
             Pointer(screen, 900, 50, false, 0);
             Assert.Equal(HighlightState.Out, pointed.State);
             Pointer(screen, 900, 50, false, 100);
-            Assert.Equal(0.75f, pointed.HighlightAmount, 3);
+            Assert.Equal(new Color(255, 0, 0, 255) * 0.75f, pointed.CurrentHighlightColor);
             Pointer(screen, 900, 50, false, 300);
             Assert.Equal(HighlightState.None, pointed.State);
 

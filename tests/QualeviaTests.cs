@@ -46,6 +46,20 @@ namespace Tests
                 ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
             screen.Update(Elapsed(milliseconds), false, false);
         }
+
+        /// <summary>The screen drawn once over black, read back at window points.</summary>
+        protected Func<int, int, Microsoft.Xna.Framework.Color> Drawn(EntityScreen screen)
+        {
+            var device = game.GraphicsDevice;
+            using var target = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(device, 1024, 768);
+            device.SetRenderTarget(target);
+            device.Clear(Microsoft.Xna.Framework.Color.Black);
+            screen.Draw(Elapsed(16));
+            device.SetRenderTarget(null);
+            var pixels = new Microsoft.Xna.Framework.Color[1024 * 768];
+            target.GetData(pixels);
+            return (x, y) => pixels[y * 1024 + x];
+        }
     }
 
     public class QualeviaCoreTests : QualeviaGameTests

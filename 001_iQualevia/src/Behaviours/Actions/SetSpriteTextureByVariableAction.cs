@@ -12,7 +12,6 @@ using iQualevia.Entities.Components;
 using iQualevia.States;
 using iQualevia.Maths;
 using iQualevia.Extensions;
-using iQualevia.Extensions;
 using Microsoft.Xna.Framework;
 
 namespace iQualevia.Behaviours.Actions

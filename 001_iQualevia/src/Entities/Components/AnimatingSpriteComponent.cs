@@ -216,11 +216,6 @@ namespace iQualevia.Entities.Components
             get { return _animationRepeat; }
         }
 
-        public int CurrentFrame
-        {
-            get { return _currentFrame; }
-        }
-
         private int FirstFrame
         {
             get { return _animationDirection == AnimationDirection.Forward ? 0 : _currentAnimation.Frames.Count - 1; }

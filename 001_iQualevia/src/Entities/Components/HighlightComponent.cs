@@ -57,12 +57,6 @@ namespace iQualevia.Entities.Components
             {"inFormula", 0}, {"outFormula", 0}, {"timeout", 0}
         };
 
-        /// <summary>How far the highlight is on, from 0 to 1.</summary>
-        public float HighlightAmount
-        {
-            get { return _highlightAmount; }
-        }
-
         private static float Interpolate(InterpolationFormula formula, float t)
         {
             t = MathHelper.Clamp(t, 0, 1);

@@ -42,12 +42,6 @@ namespace iQualevia.Entities.Components
             {"minimalWidth", 0}, {"minimalHeight", 0}
         };
 
-        /// <summary>The rectangle that takes the pointer: the entity's bounds, grown to the minimal size.</summary>
-        public Rectangle InteractionBounds
-        {
-            get { return _interactionBounds; }
-        }
-
         public override void Load(XElement xmlElement, bool readRealtimeData)
         {
             xmlElement.CheckAttributes(attributesAndElements);

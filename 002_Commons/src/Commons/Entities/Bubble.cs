@@ -6,9 +6,14 @@ namespace Commons.Entities
     /// <summary>A bubble that rises and is gone once it leaves the top of the screen.</summary>
     public class Bubble : Sprite
     {
-        public Bubble() : base(@"Images\bubble")
+        public Bubble() : this(@"Images\bubble", 2)
         {
-            Velocity = new Vector2(0, -2);
+        }
+
+        /// <summary>The same rising sprite with another image and speed.</summary>
+        protected Bubble(string texturePath, float speed) : base(texturePath)
+        {
+            Velocity = new Vector2(0, -speed);
         }
 
         public override void Update(GameTime gameTime)

@@ -1,21 +1,12 @@
-using Commons.Entities.Sprites;
-using Microsoft.Xna.Framework;
+using Commons.Entities;
 
 namespace BabyPuzzle.Core.Entities
 {
     /// <summary>A balloon that rises and is gone once it leaves the top of the screen.</summary>
-    public class Balloon : Sprite
+    public class Balloon : Bubble
     {
-        public Balloon() : base(@"Images\balloon")
+        public Balloon() : base(@"Images\balloon", 3)
         {
-            Velocity = new Vector2(0, -3);
-        }
-
-        public override void Update(GameTime gameTime)
-        {
-            base.Update(gameTime);
-            if (Y < -FrameHeight * Scale)
-                Alive = false;
         }
     }
 }
