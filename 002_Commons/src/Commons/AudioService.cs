@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
 
 namespace Commons
 {
@@ -9,6 +10,9 @@ namespace Commons
     public static class AudioService
     {
         private static readonly Dictionary<string, SoundEffect> sounds = new Dictionary<string, SoundEffect>();
+        // Sounds load on a background task, so they take a content manager of their own: the
+        // game's is not safe to share with the screens loading on the main thread.
+        private static ContentManager content;
 
         public static void LoadSoundsAsync(string[] names)
         {
@@ -39,7 +43,8 @@ namespace Commons
                 {
                     try
                     {
-                        sound = GameBase.Instance.Content.Load<SoundEffect>(@"Sounds\" + name);
+                        content = content ?? new ContentManager(GameBase.Instance.Services, GameBase.Instance.Content.RootDirectory);
+                        sound = content.Load<SoundEffect>(@"Sounds\" + name);
                     }
                     catch (Exception ex)
                     {

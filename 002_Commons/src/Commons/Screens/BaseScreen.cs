@@ -99,7 +99,7 @@ namespace Commons.Screens
 
         public Sprite AddSpriteIfPathSet(string path)
         {
-            return string.IsNullOrEmpty(path) ? null : AddSprite(path);
+            return string.IsNullOrEmpty(path) ? null : AddSprite(path, true);
         }
 
         public Button AddButton(string path, bool center, string clickSound = null)
