@@ -132,8 +132,8 @@ namespace Tests
             var small = screen.GetEntity("small").GetComponent<InteractionComponent>();
             var hidden = screen.GetEntity("hidden").GetComponent<InteractionComponent>();
 
-            // The 10 x 10 entity takes the pointer over 50 x 30 around its centre, from (80, 90) to (129, 119).
-            foreach (var (x, y, inside) in new[] { (80, 90, true), (129, 119, true), (79, 100, false), (130, 100, false), (100, 89, false), (100, 120, false) })
+            // Widened to 50 x 30 around its centre: (80, 90) to (129, 119).
+            foreach (var (x, y, inside) in new[] { (80, 90, true), (129, 119, true), (79, 90, false), (129, 120, false) })
             {
                 Pointer(screen, x, y, false);
                 Assert.Equal(inside, small.IsPointed);

@@ -10,8 +10,7 @@ namespace Commons
     public static class AudioService
     {
         private static readonly Dictionary<string, SoundEffect> sounds = new Dictionary<string, SoundEffect>();
-        // Sounds load on a background task, so they take a content manager of their own: the
-        // game's is not safe to share with the screens loading on the main thread.
+        // Its own, as the game's is not safe to share with the main thread.
         private static ContentManager content;
 
         public static void LoadSoundsAsync(string[] names)

@@ -47,13 +47,11 @@ namespace Commons
             }
         }
 
-        /// <summary>Matrix from virtual coordinates to the window's pixels.</summary>
         public Matrix ScaleMatrix { get { return Matrix.CreateScale(ScaleX, ScaleY, 1); } }
 
         public int GetScaledWidth() { return VirtualWidth; }
         public int GetScaledHeight() { return VirtualHeight; }
 
-        /// <summary>Converts a window pixel position to virtual coordinates.</summary>
         public static Point GetScaledPoint(int x, int y)
         {
             return new Point((int)(x / Instance.ScaleX), (int)(y / Instance.ScaleY));

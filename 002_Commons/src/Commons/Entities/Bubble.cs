@@ -10,7 +10,6 @@ namespace Commons.Entities
         {
         }
 
-        /// <summary>The same rising sprite with another image and speed.</summary>
         protected Bubble(string texturePath, float speed) : base(texturePath)
         {
             Velocity = new Vector2(0, -speed);

@@ -91,7 +91,6 @@ namespace Commons.Screens
             return batch;
         }
 
-        /// <summary>Adds a sprite of the asset, centred on the screen when center is set.</summary>
         public Sprite AddSprite(string path, bool center = false)
         {
             return Add(new Sprite(path), center);
@@ -118,7 +117,6 @@ namespace Commons.Screens
             return sprite;
         }
 
-        /// <summary>The rate-me button opens the store page of the given application.</summary>
         public Button AddRateMeButton(string applicationId)
         {
             rateMe = AddButton(@"Images\rate_me", false);

@@ -39,7 +39,6 @@ namespace Commons.Entities.Sprites
             DefaultAssetName = assetName;
         }
 
-        /// <summary>A random number in [0, 1).</summary>
         public static double GetNextRandom()
         {
             lock (random) return random.NextDouble();
@@ -71,7 +70,6 @@ namespace Commons.Entities.Sprites
             }
         }
 
-        /// <summary>Unscaled frame size.</summary>
         public int FrameWidth { get { return Texture == null ? 0 : Texture.Width / Math.Max(1, DefaultAssetTotalFrames); } }
         public int FrameHeight { get { return Texture == null ? 0 : Texture.Height; } }
 
@@ -105,7 +103,6 @@ namespace Commons.Entities.Sprites
 
         public Rectangle Boundary { get; private set; }
 
-        /// <summary>Recomputes the scaled rectangle the sprite covers.</summary>
         public void UpdateBoundary()
         {
             if (GameBase.Instance == null || string.IsNullOrEmpty(DefaultAssetName))
@@ -140,7 +137,6 @@ namespace Commons.Entities.Sprites
         /// <summary>While set, the sprite keeps its offset to its parent when the parent moves.</summary>
         public bool FollowParent { get; set; }
 
-        /// <summary>Attaches the sprite centred over the parent.</summary>
         public void AttachTo(Sprite parent)
         {
             AttachTo(parent, new Vector2((parent.FrameWidth * parent.Scale - FrameWidth * Scale) / 2,
