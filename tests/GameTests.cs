@@ -134,6 +134,19 @@ namespace Tests
             Assert.Equal(3, Games.Field<int?>(game.GameMemoScreen, "bestScore"));
             Assert.False(badge.Visible);
         }
+
+        class FramelessScreen : MemoGames.Core.Screens.GameScreen { public FramelessScreen() { useFrame = false; } }
+
+        [Fact]
+        public void MenuWithoutTitleAndScreenWithoutFramesStillRun()
+        {
+            game.Components.Add(new Commons.Screens.MainMenuBase());
+            var frameless = new FramelessScreen();
+            game.Components.Add(frameless);
+            Games.Frames(game);
+
+            Assert.Equal(6, Games.Field<List<Button>>(frameless, "reverses").Count(r => r.Visible));
+        }
     }
 
     public class PuzzleTests : IDisposable
@@ -204,8 +217,14 @@ namespace Tests
             Screen.LevelPath = @"Images\Puzzles\1-2";
             Games.Call(Screen, "LoadPuzzleLevel");
             Games.Call(Screen, "OnNextLevel");
+            Assert.Equal(@"Images\Puzzles\2-0", Screen.LevelPath);
+            Assert.Equal(0, game.Escapes);
+
+            Screen.LevelPath = @"Images\Puzzles\2-2";
+            Games.Call(Screen, "LoadPuzzleLevel");
+            Games.Call(Screen, "OnNextLevel");
             Assert.Equal(1, game.Escapes);
-            Assert.Equal(@"Images\Puzzles\1-2", Screen.LevelPath);
+            Assert.Equal(@"Images\Puzzles\2-2", Screen.LevelPath);
         }
     }
 

@@ -62,6 +62,18 @@ namespace Tests
         }
     }
 
+    public class QualeviaStartTests
+    {
+        [Fact]
+        public void ProgramStartsTheGameThroughTheApplicationDelegateAndKeepsRunning()
+        {
+            using var program = System.Diagnostics.Process.Start(Path.Combine(AppContext.BaseDirectory, "iQualevia"));
+            bool exited = program.WaitForExit(5000);
+            if (!exited) program.Kill();
+            Assert.False(exited);
+        }
+    }
+
     public class QualeviaCoreTests : QualeviaGameTests
     {
 

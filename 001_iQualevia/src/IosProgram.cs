@@ -23,8 +23,7 @@ namespace iQualevia
         
 		public override void FinishedLaunching(UIApplication app)
         {
-            // _game is static and must already be assigned when launching finishes; while it is
-            // null, this call throws NullReferenceException.
+            // Main assigns _game before UIKit finishes launching.
             _game.Run();
         }
 

@@ -62,7 +62,7 @@ namespace Commons.Screens
         public override void Update(GameTime gameTime) {
             base.Update(gameTime);
             // Reapplied every frame so the title stays at TitleTop.
-            title.Y = TitleTop;
+            if (title != null) title.Y = TitleTop;
         }
     }
 }

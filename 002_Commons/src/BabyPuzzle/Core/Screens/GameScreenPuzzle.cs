@@ -433,9 +433,8 @@ namespace BabyPuzzle.Core.Screens
             }
             else
                 puzzle++;
-            // Reaching world maxWorld-1 leaves the screen instead of loading a level. With
-            // maxWorld 3 only worlds 0 and 1 are ever played.
-            if (world == maxWorld-1) {
+            // Passing the last world, maxWorld-1, leaves the screen instead of loading a level.
+            if (world == maxWorld) {
                 OnEscape();
             }
             else {
@@ -633,9 +632,9 @@ namespace BabyPuzzle.Core.Screens
             List<KeyValuePair<Vector2, bool>> avaibleFloats = floatPositions.Where(i => i.Value == true).ToList();
             if (avaibleFloats.Any())
             {
-                // Random() is in [0,1), so Ceiling(r*count - 1) gives an index from 0 to count-1.
-                // With 4 free slots, r=0.1 gives Ceiling(-0.6)=0 and r=0.9 gives Ceiling(2.6)=3.
-                int randomFloatIndex = (int)System.Math.Ceiling(Sprite.GetNextRandom() * avaibleFloats.Count() - 1);//we always know we will have enough floaters.
+                // Random() is in [0,1), so r*count truncated gives an index from 0 to count-1.
+                // With 4 free slots, r=0 gives 0 and r=0.9 gives 3.
+                int randomFloatIndex = (int)(Sprite.GetNextRandom() * avaibleFloats.Count());//we always know we will have enough floaters.
                 KeyValuePair<Vector2, bool> keyValue = avaibleFloats.ElementAt(randomFloatIndex);
                 // Marking the slot false rather than removing it keeps the dictionary sized to the
                 // grid, so the next call only filters. Once every slot is taken,

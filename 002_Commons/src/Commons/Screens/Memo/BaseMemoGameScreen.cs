@@ -298,7 +298,7 @@ namespace Commons.Screens.Memo {
                 Button reverse = GetReverse(ent);
                 reverse.Visible = true;
                 Sprite frame = GetFrame(ent);
-                frame.Visible = true;
+                if (frame != null) frame.Visible = true;
                 bool exists = panel.Any(item => item.Sprite == ent);
                 // Guards against placing the same sprite twice in one row.
                 if (exists) throw new Exception("ent already in panel!");
@@ -309,7 +309,8 @@ namespace Commons.Screens.Memo {
         }
 
         private Sprite GetFrame(Sprite ent) {
-            return frames.Where(i => i.Parent == ent).Single();
+            // Null when the screen has no frames (useFrame is false).
+            return frames.Where(i => i.Parent == ent).SingleOrDefault();
         }
 
         private Button GetReverse(Sprite ent)

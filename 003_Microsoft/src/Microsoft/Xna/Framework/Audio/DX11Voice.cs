@@ -50,8 +50,8 @@ namespace Microsoft.Xna.Framework.Audio
         }
         #endregion
         /// <summary>
-        /// Six-by-six output matrix passed to SetOutputMatrix; the 0.5 entry halves one cell, all
-        /// others pass at full level.
+        /// One-by-six output matrix passed to SetOutputMatrix: one source channel to the six
+        /// speakers, the low-frequency one (fourth) at half level, all others at full level.
         /// </summary>
         private static float[] s_outputChannels = new float[] { 1, 1, 1, 0.5f, 1, 1 };
         private static Dictionary<SharpDX.Multimedia.WaveFormat, List<DX11Voice>> s_voices = new Dictionary<SharpDX.Multimedia.WaveFormat,List<DX11Voice>>(WaveFormatComparer.Instance);
@@ -66,7 +66,8 @@ namespace Microsoft.Xna.Framework.Audio
             get { return m_sei; }
             set
             {
-                m_sei = value;
+                lock (this)
+                    m_sei = value;
             }
         }
         public SharpDX.XAudio2.SourceVoice NativeVoice
@@ -131,7 +132,7 @@ namespace Microsoft.Xna.Framework.Audio
             {
                 // Any failure here is swallowed, leaving the voice with its default routing
                 // instead of failing construction.
-                m_srcVoice.SetOutputMatrix(6, 6, s_outputChannels);
+                m_srcVoice.SetOutputMatrix(1, 6, s_outputChannels);
             }
             catch
             {
@@ -156,6 +157,8 @@ namespace Microsoft.Xna.Framework.Audio
         /// </summary>
         void StreamEnd()
         {
+            // Locked with Stop and the instance setter, which the game thread runs meanwhile.
+            lock (this)
             if (m_srcVoice != null && !this.Looping)
             {
                 m_srcVoice.Stop();
@@ -201,6 +204,7 @@ namespace Microsoft.Xna.Framework.Audio
         }
         public void Stop()
         {
+            lock (this)
             if (m_srcVoice != null)
             {
                 m_srcVoice.Stop();

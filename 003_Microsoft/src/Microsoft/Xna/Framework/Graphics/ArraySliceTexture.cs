@@ -52,6 +52,7 @@ namespace Microsoft.Xna.Framework.Graphics
             if (_shaderResView != null)
                 if (!_shaderResView.IsDisposed)
                     _shaderResView.Dispose();
+            base.Dispose(disposing);
         }
 
         /// <summary>

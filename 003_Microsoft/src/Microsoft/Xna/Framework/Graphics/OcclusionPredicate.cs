@@ -15,7 +15,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
             var description = new SharpDX.Direct3D11.QueryDescription
             {
-                Type = SharpDX.Direct3D11.QueryType.Occlusion,
+                Type = SharpDX.Direct3D11.QueryType.OcclusionPredicate,
                 Flags = SharpDX.Direct3D11.QueryFlags.None,
             };
 

@@ -177,9 +177,15 @@ namespace Microsoft.Xna.Framework.Graphics
                     {
                         var viewDesc = new DepthStencilViewDescription()
                         {
-                            Dimension = DepthStencilViewDimension.Texture2DArray,
+                            Dimension = multisampleDesc.Count > 1 ? DepthStencilViewDimension.Texture2DMultisampledArray : DepthStencilViewDimension.Texture2DArray,
                             Format = SharpDXHelper.ToFormat(preferredDepthFormat),
                         };
+                        // The view spans every slice; the two array descriptions share memory, so
+                        // only the one of the view's dimension is set.
+                        if (multisampleDesc.Count > 1)
+                            viewDesc.Texture2DMSArray.ArraySize = arraySize;
+                        else
+                            viewDesc.Texture2DArray.ArraySize = arraySize;
 
                         _depthStencilView = new DepthStencilView(graphicsDevice._d3dDevice, depthBuffer, viewDesc);
                     }
