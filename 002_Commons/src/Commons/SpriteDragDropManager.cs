@@ -223,7 +223,7 @@ namespace Commons {
             LastDragged = null;
         }
 
-        public bool Active { get {; return active; } set {
+        public bool Active { get { return active; } set {
             active = value;
             if (active) lasting.Reset();
         } }

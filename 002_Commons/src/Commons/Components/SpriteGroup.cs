@@ -50,7 +50,7 @@ namespace Commons.Components {
                 // Each new sprite starts with a single frame and at the origin before its caller
                 // positions it.
                 s.DefaultAssetTotalFrames = 1;
-                if (!(assetName == null))
+                if (assetName != null)
                 {
                     s.DefaultAssetName = assetName;
                 }
@@ -145,7 +145,7 @@ namespace Commons.Components {
 
 
             public IEnumerator<Sprite> GetEnumerator() {
-                return (IEnumerator<Sprite>)sprites.GetEnumerator();
+                return sprites.GetEnumerator();
             }
 
             System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() {

@@ -710,7 +710,7 @@ namespace BabyPuzzle.Core.Screens
             // the snapped ones.
             if (Dragged != null)
             {
-                ((Dragged as Puzzle)).Snapped = false;
+                (Dragged as Puzzle).Snapped = false;
             }
 
             // Level completion is handled once per level. The flag is reset only in

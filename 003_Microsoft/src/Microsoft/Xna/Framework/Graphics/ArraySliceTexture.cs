@@ -11,7 +11,6 @@ using SharpDX.WIC;
 using D3D11 = SharpDX.Direct3D11;
 using FeatureLevel = SharpDX.Direct3D.FeatureLevel;
 using Device = SharpDX.Direct3D11.Device;
-using SharpDX.WIC;
 using SharpDX.Direct3D;
 
 #endregion

@@ -63,7 +63,7 @@ namespace Microsoft.Xna.Framework.Graphics
         protected override void Dispose(bool disposing)
         {
             if (!IsDisposed)
-                _d3dQuery.Dispose(); ;
+                _d3dQuery.Dispose();
 
             base.Dispose(disposing);
         }
