@@ -123,8 +123,7 @@ namespace Commons {
         private Vector2 GetClosestCellFromDragged(Sprite Dragged, MouseState mouseState, bool stoppedDragging) {
             // The cell is chosen from the sprite's centre, so with a 64x64 frame at (100,40) the
             // lookup point is (132,72).
-            Vector2 pos1 = Grid.FindClosestCell(new Vector2(Dragged.X + Dragged.FrameWidth / 2, Dragged.Y + Dragged.FrameHeight / 2));
-            return pos1;
+            return Grid.FindClosestCell(new Vector2(Dragged.X + Dragged.FrameWidth / 2, Dragged.Y + Dragged.FrameHeight / 2));
         }
 
         private Point GetDraggedValue(Sprite dragged) {

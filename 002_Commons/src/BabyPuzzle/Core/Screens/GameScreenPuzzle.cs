@@ -94,16 +94,14 @@ namespace BabyPuzzle.Core.Screens
         {
             get
             {
-                Sprite pu = GetPuzzleFromGameType();
-                return pu.FrameWidth;
+                return GetPuzzleFromGameType().FrameWidth;
             }
         }
         private int ImageHeight
         {
             get
             {
-                Sprite pu = GetPuzzleFromGameType();
-                return pu.FrameHeight;
+                return GetPuzzleFromGameType().FrameHeight;
             }
         }
 
@@ -176,14 +174,12 @@ namespace BabyPuzzle.Core.Screens
         private void CreateBalloons()
         {
             if (balloons == null) {
-                ISpriteGroup<Sprite> b = null;
                 // Bubbles are used only when canUseBooble is set, and then with about a 50%
                 // chance. Once created, the group is reused and only regenerated.
                 if (canUseBooble && Sprite.GetNextRandom() > .5f)
-                    b=new SpriteGroup<Bubble>(this);
+                    balloons = new SpriteGroup<Bubble>(this);
                 else
-                    b = new SpriteGroup<BabyPuzzle.Core.Entities.Balloon>(this);
-                balloons = b ;
+                    balloons = new SpriteGroup<BabyPuzzle.Core.Entities.Balloon>(this);
             
             balloons.CreateHorizontalGroup(5, 55, 275, 400, 150);
             balloons.DrawOrder = puzzles.DrawOrder+10;
@@ -243,7 +239,6 @@ namespace BabyPuzzle.Core.Screens
                         float miniLeft = miniature.X + rowCount * ImageWidth + rowCount * space;
                         if (tempMiniLeft == 0)
                             tempMiniLeft = miniLeft;
-                        float locScale = GameBase.Instance.ScaleY;
                         int miniTop2 = 760;
                         // The first fixedCount floaters go to a row one piece height above the
                         // bottom row at 760. When that row fills, counter jumps past fixedCount
@@ -549,8 +544,7 @@ namespace BabyPuzzle.Core.Screens
                 Rectangle rect = grid.GetRectAt(2, 0);
                 int screenright = GameBase.Instance.GetScaledWidth() - rect.Right;
                 float miniLeftDis = (screenright - miniature.FrameWidth * miniScale) / 2;
-                float miniLeft = grid.GetRectAt(2, 0).Right + miniLeftDis;
-                return miniLeft ;
+                return rect.Right + miniLeftDis;
             }
             return 40;
         }
@@ -593,7 +587,7 @@ namespace BabyPuzzle.Core.Screens
             {
                 for (int row = 0; row < height; row++)
                 {
-                    string src = "";
+                    string src;
                     if (loadMiniImages)
                         src = folderPath + @"\" + ImageFilePreffix + row + "-" + col;
                     else
@@ -774,9 +768,6 @@ namespace BabyPuzzle.Core.Screens
         {
             if (Dragged != null)
                 return false;
-
-            int width = grid.Width;
-            int height = grid.Height;
 
             int done = 0;
             foreach (Puzzle g in puzzles) //since where closest can be the same cell position for multiple sprites.
