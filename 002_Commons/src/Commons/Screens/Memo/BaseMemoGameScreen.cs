@@ -70,8 +70,8 @@ namespace Commons.Screens.Memo {
         private void Init() {
             EnsureEntities();
             EnsurePanels();
-            foreach (var matchedEnt in reverses) matchedEnt.Visible = false;
-            foreach (var matchedEnt in frames) matchedEnt.Visible = false;
+            foreach (var reverse in reverses) reverse.Visible = false;
+            foreach (var frame in frames) frame.Visible = false;
             LoadEntitiesToPanels();
             PositionPanels();
             bestScoreImg.Visible = false;
@@ -168,13 +168,13 @@ namespace Commons.Screens.Memo {
             // A third tap is ignored until Update has resolved the pending pair.
             if (BothRevealed()) return;
 
-            Sprite matched = sender as Sprite;
-            matched.Visible = false;
+            Sprite reverse = sender as Sprite;
+            reverse.Visible = false;
             if (firstRevealed == null) {
-                firstRevealed = matched.Parent as MemoSprite;
+                firstRevealed = reverse.Parent as MemoSprite;
             }
             else {
-                secRevealed = matched.Parent as MemoSprite;
+                secRevealed = reverse.Parent as MemoSprite;
                 // Restarts the 500 ms delay that Update waits before comparing the pair.
                 pairEvaluated = false;
             }
@@ -283,11 +283,11 @@ namespace Commons.Screens.Memo {
         private void AddEntitiesToPanel(SpritesPanel panel, List<MemoSprite> levelEntities)
         {
             panel.Clear();
-            // Here "rows" is the number of cards per row: 3, 4 or 5.
-            int rows = 3;
-            if (Logic.CurrentDifficulty == MemoGameLogic.Difficulty.Medium) rows = MiddleColNumber;
-            if (Logic.CurrentDifficulty == MemoGameLogic.Difficulty.Hard) rows = HardColNumber;
-            for (int i = 0; i < rows; i++ )
+            // Cards per row: 3, 4 or 5.
+            int columns = 3;
+            if (Logic.CurrentDifficulty == MemoGameLogic.Difficulty.Medium) columns = MiddleColNumber;
+            if (Logic.CurrentDifficulty == MemoGameLogic.Difficulty.Hard) columns = HardColNumber;
+            for (int i = 0; i < columns; i++ )
             {
                 // Multiplying by Count - 1 never yields the last index, so the last remaining card
                 // is dealt only when it is the only one left.
