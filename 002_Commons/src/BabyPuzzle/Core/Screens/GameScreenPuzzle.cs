@@ -197,8 +197,8 @@ namespace BabyPuzzle.Core.Screens
         private void InitPuzzlesPositions()
         {
             const int space = 5;
-            Vector2 rec = grid.GetSpritePosition(0, 0);
-            float left = rec.X + ImageWidth / 4;
+            Vector2 firstCell = grid.GetSpritePosition(0, 0);
+            float left = firstCell.X + ImageWidth / 4;
             int miniTop = 0;
             if (!miniAtRight) {
                 miniTop = (int)(miniature.Y );
@@ -879,12 +879,12 @@ namespace BabyPuzzle.Core.Screens
 
         private void CreateGrid()
         {
-            Sprite miniature = GetPuzzleFromGameType();
-            grid = new LevelGrid((int)TypeOfGame, (int)TypeOfGame, miniature.FrameWidth, miniature.FrameHeight, null, null);
+            Sprite puzzleType = GetPuzzleFromGameType();
+            grid = new LevelGrid((int)TypeOfGame, (int)TypeOfGame, puzzleType.FrameWidth, puzzleType.FrameHeight, null, null);
             if(spriteDragDropManager!=null)
                 spriteDragDropManager.Grid = grid;
 
-            grid.CreateSelectedGameCell(miniature.FrameWidth, miniature.FrameHeight);
+            grid.CreateSelectedGameCell(puzzleType.FrameWidth, puzzleType.FrameHeight);
 
             Sprite.Grid = grid;
             grid.Visible = true;
