@@ -1,5 +1,5 @@
 /*
- * A sprite sheet named N is the 003 TextureAtlas asset N, naming regions of the texture asset
+ * A sprite sheet named N is the TextureAtlas asset N, naming regions of the texture asset
  * N + "Texture". Each region becomes a texture of its own, named by the region, so sprite and
  * animation components use sheet regions like any other named texture.
  */

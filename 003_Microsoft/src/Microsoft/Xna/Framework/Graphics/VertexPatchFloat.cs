@@ -22,9 +22,9 @@ namespace Microsoft.Xna.Framework.Graphics
         (
             new VertexElement(0, VertexElementFormat.Vector4, VertexElementUsage.Position, 0)
         );
-        public VertexPatchFloat(Vector4 pathcparm)
+        public VertexPatchFloat(Vector4 patchParm)
         {
-            patch_parm = pathcparm;
+            patch_parm = patchParm;
         }
 
         /// <summary>
